@@ -658,7 +658,7 @@ public class MainActivity : Activity {
         // tick with idle channels.
         b_intro_end=false;
         Main_GUI.show();
-        SoundManagerActivity.getInstance().PlayMusic(SoundManagerActivity.Main_theme,bLoop:true,fade_time:0.5f);
+        SoundManagerActivity.getInstance().PlayMusic(SoundManagerActivity.Main_theme,loop:true,delay:0.5f);
         Main_GUI.end_scene_GO.SetActive(true);
         yield return new WaitForSeconds(1.5f);
         
