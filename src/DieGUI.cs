@@ -35,9 +35,8 @@ public class DieGUI : Gui {
 	public void respawn()
 	{
 		hide();
-		// The fight ends, health and energy are filled up, and the death teleport skips the glow.
-		MainActivity.getInstance().scenario_manager.enemy_target = null;
-		MainActivity.getInstance().character.EndCombat();
+		// Character has already ended the fight; health and energy are filled up, and the death
+		// teleport skips the glow.
 		MainActivity.getInstance().character.cureCharacter(10000);
 		MainActivity.getInstance().character.updateEnergy(10000);
 		MainActivity.getInstance().scenario_manager.Teleport(56, true);

@@ -11,11 +11,9 @@ public class ToolsGUI : Gui {
 
 	public void wait()
 	{
-		// By day the wait ends at night and by night at day; the fade covers the change.
-		DayNightCycleManager climate = MainActivity.getInstance().climate;
+		// By day the wait ends at night and by night at day. The climate starts the new half on
+		// its next Update (weather, sky, night fear); the fade covers the change.
 		Visor3DActivity.getInstance().Fade();
-		climate.b_day = !climate.b_day;
-		climate.UpdateClimate();
-		MainActivity.getInstance().UpdateNightAfraid();
+		MainActivity.getInstance().climate.b_day = !MainActivity.getInstance().climate.b_day;
 	}
 }
