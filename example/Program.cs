@@ -14,8 +14,13 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		PlayerLoop.Reset();   // a game started again in the same process (tests) starts from nothing
 		Scene.Build();
+		// MainActivity.Start gives the first-run goods through ItemsActivity, whose catalogue its own
+		// Start builds: it is made first, so that its Start comes first in the first frame.
+		ItemsActivity.getInstance();
 		MainActivity.getInstance();
+		PlayerLoop.RunFrame(0.05f);   // the scene's first frame: the Starts run, the cell loads
 		string line;
 		while (!PlayerLoop.quit && (line = input.ReadLine()) != null)
 		{
@@ -37,13 +42,12 @@ public static class Program
 		string[] words = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#"))
 			return;
-		string rest = line.Substring(words[0].Length).Trim();
 		if (words[0] == "wait" && words.Length == 2)
 			PlayerLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 		else if (words[0] == "press" && words.Length >= 2)
 			Press(words[1], words.Skip(2).ToArray());
 		else if (words[0] == "tap" && words.Length >= 2)
-			Tap(rest);
+			Tap(line.Substring(words[0].Length).Trim());
 		else if (words[0] == "show")
 			Show(GameObject.Find("/Canvas").transform, "");
 		else if (words[0] == "quit")
@@ -57,7 +61,12 @@ public static class Program
 	{
 		int dot = target.LastIndexOf('.');
 		Type type = dot > 0 ? Scene.Type(target.Substring(0, dot)) : null;
-		MethodInfo method = type == null ? null : type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(m => m.Name == target.Substring(dot + 1)
+		if (type == null)
+		{
+			Console.WriteLine("Error: unknown class " + target);
+			return;
+		}
+		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).OrderBy(m => m.DeclaringType == type ? 0 : 1).FirstOrDefault(m => m.Name == target.Substring(dot + 1)
 			&& args.Length <= m.GetParameters().Length && args.Length >= m.GetParameters().Count(p => !p.IsOptional));
 		if (method == null)
 		{
