@@ -58,7 +58,7 @@ public static class Scene
 		{ "/Canvas/Screenshot_helpGUI", "ScreenshotHelpGUI" },
 		{ "/Canvas/Notify", "NotifyController" },
 		{ "/Canvas/Fade", "Image" },
-		{ "/Canvas/ElementCounter", "ElementCounterAnim CanvasGroup" },
+		{ "/Canvas/ElementCounter", "CanvasGroup ElementCounterAnim" },
 
 		{ "/Canvas/MainGUI", "box_dialog=/Canvas/MainGUI/Character_dialog MUN_sprites[11] ANK_sprites[20] completeANK_sprites[12] tool_icons={Params.Tool}-{1-3} hability_icons={Shovel_up,Shovel_down,Build,Destroy,Plant,Till} harvest_icons={Params.Harvest} structure_icons={WOOD_BRIDGE,WOOD_STAIRS,STONE_BRIDGE,STONE_STAIRS,CAMPFIRE,WELL,TABLE,FENCE,KITCHEN,FIELD} product_icons=" + products },
 		{ "/Canvas/MainGUI/Character_dialog/{dialog_background,character_base/character_icon}", "Image" },
