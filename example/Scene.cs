@@ -12,8 +12,9 @@ public static class Scene
 {
 	// (object path, what it holds). A path or a token may hold {a,b}, {0-9} or {Enum.Type}: the row (or the
 	// token) is repeated per value, and the same braces stand for the same value. Tokens: a component type;
-	// field[n] (an array of n, filled below); field=value (a literal, a sprite's name, or /path: an object;
-	// braces left in a value make an array); clips=Name,Name* (Animation clips of 1 s; * loops).
+	// field[n] (an array of n, filled below); field=value (a literal, x,y,z for a Vector3, a sprite's name, or /path: an object;
+	// braces left in a value make an array); clips=Name,Name* (Animation clips of 1 s; * loops); active=false (starts off);
+	// localPosition=x,y,z.
 	// Objects under /Prefabs are the assets the code instantiates (never active); /Templates' children start off.
 	static readonly string[,] table = {
 		{ "/Templates/{Transporter,ORB,Volcano,Feather,RocksHit,LeavesHit,GroundHit,Death_explosion,Boss_explosion}", "" },
@@ -24,25 +25,52 @@ public static class Scene
 		{ "/Templates/ANK_village", "KobaController" },
 		{ "/Templates/EnemyStatus", "EnemyStatusController" },
 		{ "/Templates/Enemy_drop", "PickableData BoxCollider isTrigger=true" },
+		// the world's pickables (ScenarioManager spawns them; PickableData reads key, quantity and b_herb): which mushroom, herb and
+		// flower each prefab is, is not in the code (mushroom_prefabs: green, blue, yellow, dark forest; plant_prefabs: blue forest and
+		// desert, yellow, green, snow and dark forest); herbs need the sickle
+		{ "/Templates/Feather", "PickableData BoxCollider isTrigger=true key=FEATHER quantity=1" },
+		{ "/Prefabs/frog", "PickableData BoxCollider isTrigger=true key=FROG quantity=1" },
+		{ "/Prefabs/Mushroom_{RED,BLUE,YELLOW,BROWN}", "PickableData BoxCollider isTrigger=true key=MUSHROOM_{RED,BLUE,YELLOW,BROWN} quantity=1" },
+		{ "/Prefabs/Herb_{THORNS,SALVIA,FERN,LINEN}", "PickableData BoxCollider isTrigger=true key={THORNS,SALVIA,FERN,LINEN} quantity=1 b_herb=true" },
+		{ "/Prefabs/Flower_{LAVENDER,HIBISCUS,VIOLET,LILY,ROSE}", "PickableData BoxCollider isTrigger=true key={LAVENDER,HIBISCUS,VIOLET,LILY,ROSE} quantity=1" },
 		{ "/Templates/{Courage,Shell,Speed_up,Cure,Immolate}", "ParticleSystem" },
 		{ "/Templates/{Monster.type}", "MonsterController monster_type={Monster.type}" },
 		{ "/Templates/{Monster.type}/anim", "Animation clips=Idle*,Walk*,Attack,Hability,Hit,Die" },
 		{ "/Templates/{Monster.type}/collider", "BoxCollider" },
 		{ "/Templates/{Monster.type}/monster_data_controller", "EnemyDataController" },
+		// what each monster leaves (its prefab's list; the code names none): a part of it, after its name; bosses give their own rewards
+		{ "/Templates/{CATBAT,DEMON}", "key_drop_items=BLOOD" },
+		{ "/Templates/{THE_EYE,AMPH_EYE}", "key_drop_items=EYE" },
+		{ "/Templates/RATON", "key_drop_items={TAIL,CHEESE}" },
+		{ "/Templates/{RED_MORLA,BLUE_MORLA,EARTH_MORLA}", "key_drop_items=WORM_EGG" },
+		{ "/Templates/{CHAMAL,SNOW_CHAMAL,BUN}", "key_drop_items=HAIR" },
+		{ "/Templates/{WOLFIE,SNOW_WOLFIE}", "key_drop_items=CLAWS" },
+		{ "/Templates/{PIRANHA,BLUE_PIRANHA,RED_PIRANHA}", "key_drop_items=FISH_BONE" },
+		{ "/Templates/{SCORP,BLUE_SCORP,WHITE_SCORP,GIANT_BEE}", "key_drop_items=STING" },
+		{ "/Templates/{LIGHT_GUARDIAN,SHADOW_GUARDIAN,MUMMY,BIG_MUMMY}", "key_drop_items=FINGER" },
+		{ "/Templates/{WOOD_SOUL,BONE_SOUL,BLACK_SOUL}", "key_drop_items=BONE" },
+		{ "/Templates/{CARROT,PLANT,CARNIVOROUS}", "key_drop_items=PEEL" },
+		{ "/Templates/{BUG,ANT,SPIDER}", "key_drop_items=INSECT_LEG" },
+		{ "/Templates/GHOST", "key_drop_items=GHOST_PAW" },
+		{ "/Templates/CRAB", "key_drop_items=CLAMP" },
+		{ "/Templates/GOBL", "key_drop_items=TUSK" },
 
-		{ "/Scenario", "ScenarioManager dest_point_signal=/Scenario/Dest_point cam=/CameraPivot/Camera animals_parent=/Animals enemies_parent=/Enemies block_prefab=/Prefabs/block_prefab block_water_prefab=/Prefabs/block_water_prefab empty_block_prefab=/Prefabs/empty_block_prefab output_GO=/Prefabs/output_GO animals_prefabs=/Prefabs/{Animal.Type} plant_prefabs[4] mushroom_prefabs[4] flower_prefabs[1] vegetation_{forest1,forest2,forest3,forest4,desert,snow,dark}_prefabs[3] rocks_{forest,desert,snow,dark}_prefabs[3] decoration_{forest,desert,snow,dark}_prefabs[2]" },
+		{ "/Scenario", "ScenarioManager dest_point_signal=/Scenario/Dest_point cam=/CameraPivot/Camera animals_parent=/Animals enemies_parent=/Enemies block_prefab=/Prefabs/block_prefab block_water_prefab=/Prefabs/block_water_prefab empty_block_prefab=/Prefabs/empty_block_prefab output_GO=/Prefabs/output_GO animals_prefabs=/Prefabs/{Animal.Type} plant_prefabs=/Prefabs/Herb_{THORNS,SALVIA,FERN,LINEN} mushroom_prefabs=/Prefabs/Mushroom_{RED,BLUE,YELLOW,BROWN} flower_prefabs=/Prefabs/Flower_{LAVENDER,HIBISCUS,VIOLET,LILY,ROSE} vegetation_{forest1,forest2,forest3,forest4,desert,snow,dark}_prefabs[3] rocks_{forest,desert,snow,dark}_prefabs[3] decoration_{forest,desert,snow,dark}_prefabs[2]" },
 		{ "/Prefabs/{block_prefab,block_water_prefab,empty_block_prefab}", "BlockController BoxCollider structures=/Prefabs/{Params.Structure} edit_mode_GO=/Prefabs/{block_prefab,block_water_prefab,empty_block_prefab}/EditTile" },
 		{ "/Prefabs/{block_prefab,block_water_prefab,empty_block_prefab}/EditTile", "BoxCollider" },
 		{ "/Prefabs/block_prefab", "type=ground harvests=/Prefabs/{Params.Harvest} edit_block{1-4}=/Prefabs/block_prefab/editBlock_GO/EditSide{1-4}" },
 		{ "/Prefabs/block_prefab/editBlock_GO/EditSide{1-4}", "BoxCollider" },
 		{ "/Prefabs/block_water_prefab", "type=water water_plants[1] fish_signal=/Prefabs/block_water_prefab/Fish_signal" },
-		{ "/Prefabs/block_water_prefab/Fish_signal", "BoxCollider" },
+		// off in the prefab (a water block turns it on 1 time in 20), floating above the water: a tap from the bank is 0.55 above it
+		{ "/Prefabs/block_water_prefab/Fish_signal", "BoxCollider active=false localPosition=0,0.75,0" },
 		{ "/Prefabs/empty_block_prefab", "type=empty" },
 		{ "/Prefabs/{Params.Harvest}/stage{1-3}", "" },
-		{ "/Prefabs/output_GO", "ExitController BoxCollider isTrigger=true" },
+		// the exit sits on its tile's outer edge: its box reaches into the tile, so the character standing there touches it
+		{ "/Prefabs/output_GO", "ExitController BoxCollider isTrigger=true size=1.5,1.5,1.5" },
 		{ "/Prefabs/CHEST", "ChestController PickableData BoxCollider isTrigger=true" },
 		{ "/Prefabs/PORTAL", "PortalController" },
-		{ "/Prefabs/{Animal.Type}", "AnimalController BoxCollider" },
+		// a trigger: the character running into the targeted animal is what offers the feeding
+		{ "/Prefabs/{Animal.Type}", "AnimalController BoxCollider isTrigger=true" },
 		{ "/Prefabs/{Animal.Type}/anim", "Animation clips=Idle*,Idle2*,Walk*" },
 		{ "/Scenario/Dest_point", "" },
 
@@ -63,47 +91,66 @@ public static class Scene
 		{ "/Canvas/MainGUI", "box_dialog=/Canvas/MainGUI/Character_dialog MUN_sprites[11] ANK_sprites[20] completeANK_sprites[12] tool_icons={Params.Tool}-{1-3} hability_icons={Shovel_up,Shovel_down,Build,Destroy,Plant,Till} harvest_icons={Params.Harvest} structure_icons={WOOD_BRIDGE,WOOD_STAIRS,STONE_BRIDGE,STONE_STAIRS,CAMPFIRE,WELL,TABLE,FENCE,KITCHEN,FIELD} product_icons=" + products },
 		{ "/Canvas/MainGUI/Character_dialog/{dialog_background,character_base/character_icon}", "Image" },
 		{ "/Canvas/MainGUI/Character_dialog/Dialog_text", "Text" },
+		{ "/Canvas/MainGUI/confirmation_panel/{confirmation_text,confirmation_yes,confirmation_no}", "Text" },
+		// a button's name and icon inside the button, so that a hidden button hides them
+		{ "/Canvas/MainGUI/hability{1,2}_GO/hability{1,2}_{name,icon}", "" },
 		{ "/Canvas/MainGUI/Character_dialog/continue_icon", "" },
 		{ "/Canvas/MainGUI/status_group/{level_count,health_bar,energy_bar,experience_wheel}", "" },
 		{ "/Canvas/MainGUI/{shop_GO/shop_text,bag_GO/inventory_text,map_GO/map_text,quest_GO/quest_text}", "Text" },
 		{ "/Canvas/MainGUI/alterateState_slot_ref", "StateSlot" },
+		{ "/Canvas/MainGUI", "states_icons={POISON,ANGEL,LOVE,LUCK,BATTLE}" },
+		{ "/Canvas/MainGUI/action_time_GO/action_time_count", "Text" },
 		{ "/Canvas/MainGUI/spaceship_anim", "Animation clips=Fly" },
-		{ "/Canvas/CraftGUI", "slots=/Canvas/CraftGUI/slot{0-9} source_slots=/Canvas/CraftGUI/source{0-2}" },
-		{ "/Canvas/CraftGUI/slot{0-9}", "Button" },
-		{ "/Canvas/CraftGUI/slot{0-9}/marker", "" },
-		{ "/Canvas/CraftGUI/slot{0-9}/name", "Text" },
-		{ "/Canvas/CraftGUI/slot{0-9}/icon", "Image" },
-		{ "/Canvas/CraftGUI/slot{0-9}/max_level", "" },
-		{ "/Canvas/CraftGUI/slot{0-9}/lock/panel", "" },
-		{ "/Canvas/CraftGUI/slot{0-9}/lock/text", "Text" },
-		{ "/Canvas/CraftGUI/{result_slot,source{0-2}}/count", "Text" },
-		{ "/Canvas/CraftGUI/{result_slot,source{0-2}}/icon", "Image" },
-		{ "/Canvas/CraftGUI/source{0-2}/name", "Text" },
-		{ "/Canvas/CraftGUI/details/details_cnt", "Text" },
+		// the recipe grid (craft_window, hidden at the windmill) and the detail panel hold their own parts
+		{ "/Canvas/CraftGUI", "slots=/Canvas/CraftGUI/craft_window/slot{0-9} source_slots=/Canvas/CraftGUI/Craft_detail_panel/source{0-2}" },
+		{ "/Canvas/CraftGUI/craft_window/category_text", "Text" },
+		{ "/Canvas/CraftGUI/craft_window/slot{0-9}", "Button" },
+		{ "/Canvas/CraftGUI/craft_window/slot{0-9}/marker", "" },
+		{ "/Canvas/CraftGUI/craft_window/slot{0-9}/name", "Text" },
+		{ "/Canvas/CraftGUI/craft_window/slot{0-9}/icon", "Image" },
+		{ "/Canvas/CraftGUI/craft_window/slot{0-9}/max_level", "" },
+		{ "/Canvas/CraftGUI/craft_window/slot{0-9}/lock/panel", "" },
+		{ "/Canvas/CraftGUI/craft_window/slot{0-9}/lock/text", "Text" },
+		{ "/Canvas/CraftGUI/Craft_detail_panel/{result_slot,source{0-2}}/name", "Text" },
+		{ "/Canvas/CraftGUI/Craft_detail_panel/{result_slot,source{0-2}}/icon", "Image" },
+		{ "/Canvas/CraftGUI/Craft_detail_panel/source{0-2}/count", "Text" },
+		{ "/Canvas/CraftGUI/Craft_detail_panel/details/details_cnt", "Text" },
+		{ "/Canvas/CraftGUI/Craft_detail_panel/{Mun1,more_detail_btn,minus_detail_btn}", "" },
+		{ "/Canvas/CraftGUI/Craft_detail_panel/{create_btn/create_btn_text,close_btn/close_btn_text,Mun2/need_more_mat_text}", "Text" },
+		{ "/Canvas/DescriptionGUI/eat_btn/eat_btn_text", "Text" },
+		{ "/Canvas/DescriptionGUI/{health_value_title/health_count,food_value_title/food_count}", "Text" },
+		{ "/Canvas/PantryGUI/tuto/tuto_text", "Text" },
 		{ "/Canvas/RunesGUI/character_icon/complete", "" },
-		{ "/Canvas/StructuresGUI", "struct_buttons[8] structures_names[8] materials{1,2}=/Canvas/StructuresGUI/materials{1,2}_{0-7}/count" },
-		{ "/Canvas/StructuresGUI/materials{1,2}_{0-7}", "Image" },
+		// a slot's name and counts inside the slot, so that a hidden slot hides them (as the action buttons above)
+		{ "/Canvas/StructuresGUI", "struct_buttons[8] structures_names[8] materials{1,2}=/Canvas/StructuresGUI/struct_buttons{0-7}/materials{1,2}_{0-7}/count" },
+		{ "/Canvas/StructuresGUI/struct_buttons{0-7}/materials{1,2}_{0-7}", "Image" },
+		{ "/Canvas/StructuresGUI/struct_buttons{0-7}/structures_names{0-7}", "" },
 		{ "/Canvas/StatusGUI/{next_level/next_level_count,experience/exp_bar}", "" },
-		{ "/Canvas/ShopGUI/{coins/mun_coins,coins_b/mun_coins_b}", "" },
+		{ "/Canvas/StatusGUI/tuto/tuto_text", "Text" },
+		{ "/Canvas/ShopGUI/{mun_coins_box/mun_coins,mun_coins_b_box/mun_coins_b}", "" },   // boxes apart from the cart total (coins)
 		{ "/Canvas/ShopGUI/seller_slot_ref", "ShopSlotItem Button" },
 		{ "/Canvas/ShopGUI/buyer_slot_ref", "ShopSlotItem Button b_buyer_panel=true" },
 		{ "/Canvas/PantryGUI/inventory_slot_ref", "ShopSlotItem Button b_pantry=true" },
 		{ "/Canvas/PantryGUI/pantry_slot_ref", "ShopSlotItem Button b_pantry=true b_buyer_panel=true" },
 		{ "/Canvas/{ShopGUI/seller_slot_ref,ShopGUI/buyer_slot_ref,PantryGUI/inventory_slot_ref,PantryGUI/pantry_slot_ref}/count/item_count", "" },
 		{ "/Canvas/MineGUI", "MineController ground_types[3]" },
-		{ "/Canvas/MineGUI/MineSlot_ref", "MineSlot" },
-		{ "/Canvas/MineGUI/MineSlot_ref/icon/content_icon", "" },
+		// the slot template sits in the grid, so it is on when cloned there (the screen's hide turns off only its direct children)
+		{ "/Canvas/MineGUI/mineSlot_parent/MineSlot_ref", "MineSlot" },
+		{ "/Canvas/MineGUI/mineSlot_parent/MineSlot_ref/icon/content_icon", "" },
 		{ "/Canvas/MapGUI", "village_sprites[3]" },
 		{ "/Canvas/MapGUI/map_slot_ref", "MapSlotController" },
 		{ "/Canvas/MapGUI/map_slot_ref/location_background", "Button" },
+		{ "/Canvas/MapGUI/{teleport_msg/teleport_text,tuto/tuto_text,loading_msg/loading_text}", "Text" },
 		{ "/Canvas/InventoryGUI", "filter_btns[4] filter_texts[4]" },
 		{ "/Canvas/InventoryGUI/slot_item_ref", "SlotItem" },
 		{ "/Canvas/QuestGUI/slot_quest_ref", "SlotQuest" },
+		{ "/Canvas/QuestGUI/tuto/tuto_text", "Text" },   // the tutorial text goes with its panel
 		{ "/Canvas/QuestGUI/slot_quest_ref/item/frame/item_icon", "" },
 		{ "/Canvas/FishingGUI", "fishes_bait1={FISH1,FISH2} fishes_bait2={FISH3,FISH4}" },
 		{ "/Canvas/FishingGUI/fish_scene/fish", "FishController" },
 		{ "/Canvas/LevelUpGUI", "feature_sprites={STRENGTH,INTELLIGENCE,STAMINA,AGILITY}" },
 		{ "/Canvas/PlantGUI", "plant_names[10] plant_cnt[10] plant_slots[10]" },
+		{ "/Canvas/PlantGUI/plant_slots{0-9}/{plant_names,plant_cnt}{0-9}", "" },
 
 		{ "/Character", "Character BoxCollider" },
 		{ "/Character/anim", "Animation clips=Idle4*,Run*,PICKUP,CHOP,CUT,DIG,BUILD,CULTIVATE,PLANT,ATTACK" },
@@ -266,6 +313,11 @@ public static class Scene
 			return Asset(t, v);
 		if (t.IsEnum)
 			return Enum.Parse(t, v);
+		if (t == typeof(Vector3))
+		{
+			float[] xyz = v.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			return new Vector3(xyz[0], xyz[1], xyz[2]);
+		}
 		return Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 	}
 
@@ -288,6 +340,16 @@ public static class Scene
 	// field=value on the object's component that has the field; field[n]: an array of n; clips=...: an Animation's clips.
 	static void Set(GameObject go, string key, string value)
 	{
+		if (key == "active")
+		{
+			go.SetActive(bool.Parse(value));
+			return;
+		}
+		if (key == "localPosition")
+		{
+			go.transform.localPosition = (Vector3)Value(typeof(Vector3), value);
+			return;
+		}
 		if (key == "clips")
 		{
 			foreach (string clip in value.Split(','))

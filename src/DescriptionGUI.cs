@@ -44,8 +44,10 @@ public class DescriptionGUI : Gui {
 		food_value_title.gameObject.SetActive(false);
 
 
-		// Each Find returns the first item with this key. If no item matches, reading .type on the
-		// result fails, so the key must exist in inventory_items.
+		// Each Find returns the first item with this key. A key no carried item has (a crafted
+		// tool, "SHOVEL-2") shows only its name, description and icon.
+		if (ItemsActivity.getInstance().inventory_items.Find(x => x.key == key) == null)
+			return;
 		if (ItemsActivity.getInstance().inventory_items.Find(x => x.key == key).type == Item.Type.FOOD)
 		{
 			eat_btn.SetActive(true);
