@@ -337,7 +337,8 @@ public static class Scene
 		return o;
 	}
 
-	// field=value on the object's component that has the field; field[n]: an array of n; clips=...: an Animation's clips.
+	// field=value on the object's component that has the field; field[n]: an array of n; clips=...: an Animation's clips;
+	// active=false: the object starts off; localPosition=x,y,z.
 	static void Set(GameObject go, string key, string value)
 	{
 		if (key == "active")

@@ -211,6 +211,9 @@ public class MapGUI : Gui
 	public void ShowMap(Mode mode, int _ini_cell=0)
 	{
 		map_mode = mode;
+		// In a harbour the map lets the player pick a harbour to sail to.
+		if (mode == Mode.NORMAL && System.Array.IndexOf (harvour_id, MainActivity.getInstance ().scenario_manager.current_cell) != -1)
+			map_mode = Mode.HARVOUR;
 		// Outside QUEST mode _ini_cell is ignored and the view centres on the player.
 		if (mode != Mode.QUEST)
 			ini_cell = MainActivity.getInstance ().scenario_manager.current_cell;

@@ -2101,9 +2101,9 @@ public class QuestActivity : Activity
         // advances "current_quest_<cell>".
         getPreObjets(id_cell);
 
-        // A SIMPLE quest has nothing to do. It is moved straight to phase 2 and ended, and is
+        // A TALK quest has nothing to do. It is moved straight to phase 2 and ended, and is
         // never added to accepted_quests.
-        if (quests[id_cell][id_quest].quest_type == Quest.Type.SIMPLE)
+        if (quests[id_cell][id_quest].quest_type == Quest.Type.TALK)
         {
             AppPlayerPrefs.recordValue("current_quest_" + id_cell + "_phase", "2", AppPlayerPrefs.PARAM_TYPE.INT);
             CheckQuest(id_cell);

@@ -1,0 +1,354 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// Jobs J44-J49: fishing, mining, combat, animals, the runes shrine and the radar.
+public class ActivitiesTests
+{
+	// A saved game past the intro and the first tutorial, standing on tile 35 of the cell, with the
+	// extra prefs given ("key=value"; a value "s:..." is a string). Random is seeded, so that the
+	// monsters and pickables of the cell are the same at every run.
+	static string Game(int cell, params string[] prefs)
+	{
+		UnityEngine.Random.InitState(cell);
+		string data = GameRun.NewDataFolder();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+		string[] common = { "first_init_scenario=1", "current_node=35", "intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1", "chest_tuto=1", "stairs_tuto=1", "current_cell=" + cell };
+		foreach (string pref in common.Concat(prefs))
+		{
+			string[] kv = pref.Split(new char[] { '=' }, 2);
+			if (kv[1].StartsWith("s:"))
+				AppPlayerPrefs.recordValue(kv[0], kv[1].Substring(2), AppPlayerPrefs.PARAM_TYPE.STRING);
+			else
+				AppPlayerPrefs.recordValue(kv[0], kv[1], AppPlayerPrefs.PARAM_TYPE.INT);
+		}
+		return data;
+	}
+
+	static string Text(string key, string sheet)
+	{
+		return Language.Get(key, sheet);
+	}
+
+	static bool Active(string path)
+	{
+		return GameObject.Find(path) != null;
+	}
+
+	// ---------------- J44 fishing ----------------
+
+	// Fish signals are random (1 water block in 20). Cell 36's lake fills columns 0-1; a signal in
+	// column 1 (tiles 8-15) can be reached from the bank tile 8 further east, unless a tree or rock
+	// stands there (18, 20, 22). The first seed that gives such a signal is kept for every test; the
+	// game is past Eve's first quest, whose dialogue would open on arrival and hold Mun's lines.
+	static int fishing_seed = -1, fishing_tile;
+
+	static string FishingGame(params string[] prefs)
+	{
+		for (int seed = 0; fishing_seed < 0 && seed < 100; seed++)
+		{
+			string data = Game(36, "current_quest_36=1");
+			UnityEngine.Random.InitState(seed);
+			GameRun.Run(data, "wait 0.1");
+			int tile = new int[] { 8, 9, 11, 13, 15 }.FirstOrDefault(t => Active("Tile " + t + "/Fish_signal"));
+			if (tile != 0)
+			{
+				fishing_seed = seed;
+				fishing_tile = tile;
+			}
+		}
+		Assert.True(fishing_seed >= 0, "no seed gives a reachable fish signal");
+		string game = Game(36, prefs.Concat(new string[] { "current_quest_36=1" }).ToArray());
+		UnityEngine.Random.InitState(fishing_seed);
+		return game;
+	}
+
+	[Fact]
+	public void FishingWithALarvaCatchesAFishOrLosesTheBait()
+	{
+		string data = FishingGame("FISHINGROD_n_inventory=1", "LARVA_n_inventory=2");
+		string output = GameRun.Run(data, "wait 0.1", "tap Tile " + (fishing_tile + 8), "wait 3", "tap Tile " + fishing_tile + "/Fish_signal",
+			"show", "press ActionsGUI.fish 1", "wait 4", "show", "wait 5");
+
+		File.WriteAllText("/tmp/act/fishout", fishing_seed + " " + fishing_tile + "\n" + output);
+		Assert.Contains("ActionsGUI/larva_text: " + Text("larva", "Items").ToUpper() + " x2", output);
+		Assert.False(MainActivity.getInstance().Actions_GUI.shrimp_btn.interactable);
+		Assert.Equal("1", GameRun.Pref("LARVA_n_inventory"));
+		bool caught = output.Contains("FishingGUI/info_text: " + Text("fish_caught", "Mun_dialog"));
+		Assert.True(caught || output.Contains("FishingGUI/info_text: " + Text("fish_no_caught", "Mun_dialog")));
+		// a catch with a larva is FISH1 or FISH2 and unlocks the rod's recipe
+		Assert.Equal(caught ? "1" : "0", (int.Parse(GameRun.Pref("FISH1_n_inventory")) + int.Parse(GameRun.Pref("FISH2_n_inventory"))).ToString());
+		Assert.Equal(caught ? "1" : "0", GameRun.Pref("FISHINGROD_enabled"));
+		// the fishing scene is over: the HUD is back
+		Assert.False(Active("/Canvas/FishingGUI/fish_scene"));
+		Assert.True(Active("/Canvas/MainGUI/bag_GO"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Theory]
+	[InlineData(0, 1, true, "no_fishing_rod")]
+	[InlineData(1, 0, true, "no_bait")]
+	[InlineData(1, 1, false, null)]   // tapped from afar: nothing happens
+	public void FishingIsRefusedWithoutRodBaitOrReach(int rods, int larvas, bool on_bank, string message)
+	{
+		string data = FishingGame("FISHINGROD_n_inventory=" + rods, "LARVA_n_inventory=" + larvas);
+		string output = GameRun.Run(data, "wait 0.1", on_bank ? "tap Tile " + (fishing_tile + 8) : "wait 0.1", "wait 3",
+			"tap Tile " + fishing_tile + "/Fish_signal", "wait 3", "show");
+
+		if (message != null)
+			Assert.Contains("Dialog_text: " + Text(message, "Mun_dialog"), output);
+		Assert.DoesNotContain("ActionsGUI/title_text", output);
+		Assert.True(Active("Tile " + fishing_tile + "/Fish_signal"));
+		Assert.Equal(larvas.ToString(), GameRun.Pref("LARVA_n_inventory"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// ---------------- J45 mining ----------------
+
+	[Fact]
+	public void DiggingTheFirstSlotOfAMineGivesItsMaterial()
+	{
+		string data = Game(10, "current_quest_82=1");
+		string output = GameRun.Run(data, "wait 0.1", "tap Mine(Clone)", "wait 3", "tap Mine(Clone)", "show", "press MineSlot.Click", "wait 1.2", "press MineSlot.Click", "show");
+
+		// the grid shows the reachable row 0 with its amounts; the tap that opened it does not dig
+		Assert.Contains("MineGUI/mine_title: " + Text("mine", "General").ToUpper(), output);
+		Assert.Equal(4, Regex.Matches(output, "MineSlot_ref\\(Clone\\)/count: 1").Count);
+		// mine 10's slot 0 holds a diamond
+		Assert.Equal("1", GameRun.Pref("DIAMOND_n_inventory"));
+		Assert.StartsWith("1-0-0", AppPlayerPrefs.getValue("mine10_extraction", AppPlayerPrefs.PARAM_TYPE.STRING));
+		Assert.Equal("1", GameRun.Pref("n_mine"));
+		Assert.False(Active("/Canvas/MineGUI/mine_title"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void TheMineIsLockedUntilLaynesFirstQuest()
+	{
+		string output = GameRun.Run(Game(10), "wait 0.1", "tap Mine(Clone)", "wait 3", "tap Mine(Clone)", "wait 3", "show");
+
+		Assert.Contains("Dialog_text: " + Text("no_mine", "Mun_dialog"), output);
+		Assert.DoesNotContain("MineGUI/mine_title", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void DugSlotsOpenTheirNeighboursAndManyDigsUnlockThePickaxe()
+	{
+		// slot 0 dug, the mine opened again: slot 5 below it is in reach (amount 2 for row 1), slot 10 is not
+		string data = Game(26, "current_quest_82=1", "n_mine=10", "PICKAXE_LV=1");
+		string output = GameRun.Run(data, "wait 0.1", "tap Mine(Clone)", "wait 3", "tap Mine(Clone)", "wait 1.2", "press MineSlot.Click", "tap Mine(Clone)", "press MineGUI.IniExtraction 5");
+
+		MineSlot[] slots = GameObject.Find("/Canvas/MineGUI/mineSlot_parent").transform.Cast<Transform>().Select(t => t.GetComponent<MineSlot>()).OrderBy(s => s.id).ToArray();
+		Assert.False(slots[5].hide.activeSelf);
+		Assert.Equal("2", slots[5].count.text);
+		Assert.True(slots[10].hide.activeSelf);
+		// mine 26's slots 0 and 5 hold silver stone, 1 and 2 of it; the 12th dig at pickaxe level 1 unlocks the next pickaxe
+		Assert.Equal("3", GameRun.Pref("SILVER_STONE_n_inventory"));
+		Assert.StartsWith("1-0-0-0-0-1-0", AppPlayerPrefs.getValue("mine26_extraction", AppPlayerPrefs.PARAM_TYPE.STRING));
+		Assert.Equal("1", GameRun.Pref("PICKAXE2_enabled"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// ---------------- J46 combat ----------------
+
+	// Cell 10 (the ice region, row 0) spawns a CARROT or a SNOW_CHAMAL at a low level.
+	static readonly string[] monsters = { "CARROT(Clone)", "SNOW_CHAMAL(Clone)" };
+
+	[Fact]
+	public void AStrongHeroDefeatsTheMonsterWhichLeavesADrop()
+	{
+		string output = GameRun.Run(Game(10, "STRENGTH=40"), "wait 0.1", "tap CARROT(Clone)", "tap SNOW_CHAMAL(Clone)", "wait 12");
+
+		Assert.Equal("1", GameRun.Pref("n_monsters"));
+		Assert.True(int.Parse(GameRun.Pref("EXP_POINTS")) > 0);
+		Assert.DoesNotContain(monsters, m => Active(m));
+		PickableData drop = GameObject.Find("/Enemies/Enemy_drop(Clone)").GetComponent<PickableData>();
+		Assert.Contains(drop.key, new string[] { "PEEL", "HAIR" });
+		Assert.Equal(1, drop.quantity);
+		Assert.False(GameObject.Find("/Character").GetComponent<Character>().combat_enabled);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void TappingATileDuringAFightFlees()
+	{
+		string output = GameRun.Run(Game(10), "wait 0.1", "tap CARROT(Clone)", "tap SNOW_CHAMAL(Clone)", "wait 4");
+		Assert.True(GameObject.Find("/Character").GetComponent<Character>().combat_enabled);
+
+		output = GameRun.Run(Game(10), "wait 0.1", "tap CARROT(Clone)", "tap SNOW_CHAMAL(Clone)", "wait 4", "tap Tile 30", "wait 0.5");
+		Assert.False(GameObject.Find("/Character").GetComponent<Character>().combat_enabled);
+		Assert.Equal("0", GameRun.Pref("n_monsters"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void AWeakHeroIsDefeated()
+	{
+		string output = GameRun.Run(Game(130, "PV=5"), "wait 0.1", "tap BOSS2(Clone)", "wait 20", "show");
+
+		Assert.Equal("0", GameRun.Pref("PV"));
+		Assert.Contains("DieGUI/title_text", output);
+		Assert.Equal("0", GameRun.Pref("boss2_defeat"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void ADefeatedBossGivesACrystalAndStaysDefeated()
+	{
+		string data = Game(130, "STRENGTH=40");
+		string output = GameRun.Run(data, "wait 0.1", "tap BOSS2(Clone)", "wait 40");
+
+		Assert.Equal("1", GameRun.Pref("boss2_defeat"));
+		Assert.Equal("1", GameRun.Pref("CRYSTAL_n_inventory"));
+		Assert.Null(GameObject.Find("/Enemies/Enemy_drop(Clone)"));
+		Assert.DoesNotContain("Exception", output);
+
+		GameRun.Run(data, "wait 0.5");
+		Assert.Null(GameObject.Find("BOSS2(Clone)"));
+	}
+
+	// ---------------- J47 animals ----------------
+
+	[Fact]
+	public void AFedRabbitFollowsAndLeavesHair()
+	{
+		string output = GameRun.Run(Game(30, "CARROT_n_inventory=2"), "wait 0.1", "tap RABBIT(Clone)", "wait 5", "show", "press ActionsGUI.feed", "wait 0.5");
+
+		Assert.Contains("ActionsGUI/feed_text: " + Text("feed", "General").ToUpper(), output);
+		Assert.Equal(AnimalController.action.FOLLOW, GameObject.Find("RABBIT(Clone)").GetComponent<AnimalController>().animal_action);
+		Assert.Equal("1", GameRun.Pref("CARROT_n_inventory"));
+		// the hair is left at its feet, where the character stands and picks it up
+		GameObject drop = GameObject.Find("/Animals/Enemy_drop(Clone)");
+		Assert.True(GameRun.Pref("HAIR_n_inventory") == "1" || drop.GetComponent<PickableData>().key == "HAIR");
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Theory]
+	[InlineData(false, "no_food_animal")]   // nothing it eats: a message, no prompt
+	[InlineData(true, null)]                // charmed by the love potion: follows at once
+	public void AnAnimalIsFedOnlyWithItsFoodUnlessCharmed(bool love, string message)
+	{
+		string output = GameRun.Run(Game(30, "LOVE_POTION_n_inventory=1"), "wait 0.1", love ? "press Character.useItem LOVE_POTION" : "wait 0.1", "tap RABBIT(Clone)", "wait 5", "show");
+
+		if (message != null)
+			Assert.Contains("Dialog_text: " + Text(message, "Mun_dialog"), output);
+		Assert.DoesNotContain("ActionsGUI/feed_text", output);
+		Assert.Equal(love, GameObject.Find("RABBIT(Clone)").GetComponent<AnimalController>().animal_action == AnimalController.action.FOLLOW);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void ARabbitLedToAliceEndsHerAnimalQuest()
+	{
+		string data = Game(34, "CARROT_n_inventory=1", "current_quest_22=6", "current_quest_22_phase=1");
+		string output = GameRun.Run(data, "wait 0.1", "tap RABBIT(Clone)", "wait 5", "press ActionsGUI.feed", "wait 0.5", "press ScenarioManager.cellUp", "wait 3",
+			"tap ANK_temple3(Clone)", "wait 5", "tap ANK_temple3(Clone)", "wait 3", "press MainGUI.NextMessage", "wait 3", "press MainGUI.NextMessage", "wait 3");
+
+		Assert.Equal("22", GameRun.Pref("current_cell"));
+		Assert.StartsWith("22-", AppPlayerPrefs.getValue("animal_2", AppPlayerPrefs.PARAM_TYPE.STRING));
+		Assert.Equal("7", GameRun.Pref("current_quest_22"));
+		Assert.Equal("0", GameRun.Pref("current_quest_22_phase"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// ---------------- J48 runes shrine ----------------
+
+	// Cell 1's shrine asks for a campfire (17) and a well (18); the first run writes the cells.
+	static string ShrineGame(bool built, params string[] prefs)
+	{
+		string data = Game(1, prefs);
+		GameRun.Run(data, "wait 0.1");
+		if (built)
+		{
+			string file = Path.Combine(data, "Cell1.xml");
+			string xml = File.ReadAllText(file);
+			Match m = Regex.Match(xml, "<structure>(.*?)</structure>", RegexOptions.Singleline);
+			MatchCollection ints = Regex.Matches(m.Groups[1].Value, "<int>-?\\d+</int>");
+			string body = m.Groups[1].Value.Substring(0, ints[28].Index) + "<int>17</int>" + m.Groups[1].Value.Substring(ints[28].Index + ints[28].Length, ints[29].Index - ints[28].Index - ints[28].Length) + "<int>18</int>" + m.Groups[1].Value.Substring(ints[29].Index + ints[29].Length);
+			File.WriteAllText(file, xml.Substring(0, m.Groups[1].Index) + body + xml.Substring(m.Groups[1].Index + m.Groups[1].Length));
+		}
+		return data;
+	}
+
+	[Fact]
+	public void ClaimingABuiltShrineRestoresTheVillage()
+	{
+		string data = ShrineGame(true, "first_runes_found=1");
+		string output = GameRun.Run(data, "tap ANK_runes(Clone)", "wait 3", "tap ANK_runes(Clone)", "show", "press RunesGUI.ClaimAction", "wait 3", "press MainGUI.NextMessage", "wait 2");
+
+		Assert.Contains("RunesGUI/structures_descrip1: " + Text("build_well", "Actions"), output);
+		Assert.True(MainActivity.getInstance().Runes_GUI.b_ready);
+		Assert.Equal("1", GameRun.Pref("n_claimed_runes"));
+		Assert.Equal("1", GameRun.Pref("runes_1_type"));
+		Assert.True(GameObject.Find("ANK_runes(Clone)").transform.Find("village_GO").gameObject.activeSelf);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void AnUnbuiltShrineCannotBeClaimedAndExplainsItself()
+	{
+		string data = ShrineGame(false);
+		string output = GameRun.Run(data, "tap ANK_runes(Clone)", "wait 3", "tap ANK_runes(Clone)", "press RunesGUI.hide", "wait 3", "show");
+
+		Assert.False(MainActivity.getInstance().Runes_GUI.b_ready);
+		Assert.False(MainActivity.getInstance().Runes_GUI.claim_btn.activeSelf);
+		Assert.Contains("Dialog_text: " + Text("first_runes1", "Mun_dialog"), output);
+		Assert.Equal("1", GameRun.Pref("first_runes_found"));
+
+		output = GameRun.Run(data, "tap ANK_runes(Clone)", "wait 1", "press RunesGUI.hide", "wait 4", "show");
+		Assert.Contains("Dialog_text: " + Text("runes_descrip", "Mun_dialog"), output);
+		Assert.Equal("0", GameRun.Pref("n_claimed_runes"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// ---------------- J49 radar ----------------
+
+	static RadarController Radar()
+	{
+		return GameObject.Find("/Scenario/Radar(Clone)").GetComponent<RadarController>();
+	}
+
+	[Fact]
+	public void BringingTheFirstRadarPartLightsItsStage()
+	{
+		string data = Game(56, "RADAR1_n_inventory=1", "current_quest_37=1", "current_quest_37_phase=1", "accepted_quest=s:37-1");
+		string output = GameRun.Run(data, "wait 3", "press MainGUI.NextMessage", "wait 3");
+
+		Assert.Equal("1", GameRun.Pref("radar_fase"));
+		Assert.Equal("0", GameRun.Pref("RADAR1_n_inventory"));
+		Assert.Equal("1", GameRun.Pref("Spaceship2_empty"));
+		Assert.Equal("2", GameRun.Pref("current_quest_37"));
+		Assert.True(Radar().fase1.activeSelf);
+		Assert.False(Radar().fase2.activeSelf);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void TheLastRadarPartLeadsToTheFinalQuest()
+	{
+		string data = Game(56, "RADAR3_n_inventory=1", "radar_fase=2", "current_quest_87=9", "current_quest_87_phase=1", "accepted_quest=s:87-9", "current_quest_53=3", "current_quest_56=1");
+		string output = GameRun.Run(data, "wait 3", "press MainGUI.NextMessage", "wait 3", "press MainGUI.NextMessage", "wait 3", "press MainGUI.NextMessage", "wait 3");
+
+		Assert.Equal("3", GameRun.Pref("radar_fase"));
+		Assert.True(Radar().fase3.activeSelf);
+		Assert.Equal("10", GameRun.Pref("current_quest_87"));
+		Assert.Equal("2", GameRun.Pref("current_quest_56"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void ASecondRadarPartWaitsForTheFirst()
+	{
+		string data = Game(56, "RADAR2_n_inventory=1", "current_quest_130=1", "current_quest_130_phase=1", "accepted_quest=s:130-1");
+		string output = GameRun.Run(data, "wait 3");
+
+		Assert.Equal("1", GameRun.Pref("current_quest_130_phase"));
+		Assert.Equal("1", GameRun.Pref("RADAR2_n_inventory"));
+		Assert.False(Radar().fase1.activeSelf);
+		Assert.DoesNotContain("Exception", output);
+	}
+}
