@@ -66,25 +66,30 @@ public class ActivitiesTests
 		return game;
 	}
 
-	[Fact]
-	public void FishingWithALarvaCatchesAFishOrLosesTheBait()
+	// The catch is a roll when the round ends: the seed given before casting picks it.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void FishingWithALarvaCatchesAFishOrNothing(bool caught)
 	{
-		string data = FishingGame("FISHINGROD_n_inventory=1", "LARVA_n_inventory=2");
-		string output = GameRun.Run(data, "wait 0.1", "tap Tile " + (fishing_tile + 8), "wait 3", "tap Tile " + fishing_tile + "/Fish_signal",
-			"show", "press ActionsGUI.fish 1", "wait 4", "show", "wait 5");
+		string result = "FishingGUI/info_text: " + Text(caught ? "fish_caught" : "fish_no_caught", "Mun_dialog"), output = "";
+		for (int seed = 0; seed < 30 && !output.Contains(result); seed++)
+			output = GameRun.Run(FishingGame("FISHINGROD_n_inventory=1", "LARVA_n_inventory=2"), "wait 0.1", "tap Tile " + (fishing_tile + 8), "wait 3",
+				"tap Tile " + fishing_tile + "/Fish_signal", "show", "press Random.InitState " + seed, "press ActionsGUI.fish 1", "wait 4", "show", "wait 5");
 
-		File.WriteAllText("/tmp/act/fishout", fishing_seed + " " + fishing_tile + "\n" + output);
 		Assert.Contains("ActionsGUI/larva_text: " + Text("larva", "Items").ToUpper() + " x2", output);
 		Assert.False(MainActivity.getInstance().Actions_GUI.shrimp_btn.interactable);
+		Assert.Contains(result, output);
 		Assert.Equal("1", GameRun.Pref("LARVA_n_inventory"));
-		bool caught = output.Contains("FishingGUI/info_text: " + Text("fish_caught", "Mun_dialog"));
-		Assert.True(caught || output.Contains("FishingGUI/info_text: " + Text("fish_no_caught", "Mun_dialog")));
-		// a catch with a larva is FISH1 or FISH2 and unlocks the rod's recipe
-		Assert.Equal(caught ? "1" : "0", (int.Parse(GameRun.Pref("FISH1_n_inventory")) + int.Parse(GameRun.Pref("FISH2_n_inventory"))).ToString());
+		// a catch with a larva is FISH1 or FISH2 and unlocks the rod's recipe; a miss may break the rod
+		Assert.Equal(caught ? 1 : 0, int.Parse(GameRun.Pref("FISH1_n_inventory")) + int.Parse(GameRun.Pref("FISH2_n_inventory")));
 		Assert.Equal(caught ? "1" : "0", GameRun.Pref("FISHINGROD_enabled"));
+		if (caught)
+			Assert.Equal("1", GameRun.Pref("FISHINGROD_n_inventory"));
 		// the fishing scene is over: the HUD is back
 		Assert.False(Active("/Canvas/FishingGUI/fish_scene"));
 		Assert.True(Active("/Canvas/MainGUI/bag_GO"));
+		Assert.DoesNotContain("Error", output);
 		Assert.DoesNotContain("Exception", output);
 	}
 
