@@ -10,7 +10,8 @@ using UnityEngine.UI;
 public static class Program
 {
 	// Commands, one a line, from standard input or the file given: wait SECONDS, press Class.method [args],
-	// tap NAME, show, quit. The end of the input quits too. Debug.Log lines print as they come.
+	// tap NAME, drag DX SECONDS, pinch D SECONDS, show, quit. The end of the input quits too. Debug.Log
+	// lines print as they come.
 	public static int Main(string[] args)
 	{
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
@@ -48,6 +49,10 @@ public static class Program
 			Press(words[1], words.Skip(2).ToArray());
 		else if (words[0] == "tap" && words.Length >= 2)
 			Tap(line.Substring(words[0].Length).Trim());
+		else if (words[0] == "drag" && words.Length == 3)
+			PlayerLoop.Drag(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+		else if (words[0] == "pinch" && words.Length == 3)
+			PlayerLoop.Pinch(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
 		else if (words[0] == "show")
 			Show(GameObject.Find("/Canvas").transform, "");
 		else if (words[0] == "quit")

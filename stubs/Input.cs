@@ -1,7 +1,8 @@
 // Stand-in for Unity's input, physics (ray casts and trigger contacts), colliders, cameras and the
 // UI event system. The host's PlayerLoop.Tap(target) makes Input report a press on the next frame
 // and the release on the frame after, and a Physics.Raycast along the camera's ray for the tapped
-// point hits target's collider (its own or a child's). Every other ray hits nothing.
+// point hits target's collider (its own or a child's). Every other ray hits nothing. PlayerLoop.Drag
+// and Pinch hold one or two fingers down (a press frame, moving frames, a release frame).
 using System;
 using System.Collections.Generic;
 
@@ -23,9 +24,14 @@ namespace UnityEngine
 		internal static GameObject tap_target;
 		internal static bool pressed;   // the press frame of the tap
 		internal static bool released;  // the release frame of the tap
+		internal static int fingers;    // the fingers of a drag or pinch under way (PlayerLoop sets the state)
+		internal static float move;     // this frame's move: finger 0's (drag) or the spacing's (pinch)
+		internal static float spacing;  // the pinch's fingers' spacing
 
 		internal static void NextFrame()
 		{
+			if (fingers > 0)
+				return;
 			if (pressed)
 			{
 				pressed = false;
@@ -51,6 +57,7 @@ namespace UnityEngine
 			tap_target = null;
 			pressed = false;
 			released = false;
+			fingers = 0;
 			Physics.tap_ray = null;
 		}
 
@@ -62,9 +69,9 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && released; }
-		public static bool GetMouseButton(int button) { return button == 0 && pressed; }
+		public static bool GetMouseButton(int button) { return button == 0 && (pressed || fingers > 0); }
 
-		public static int touchCount { get { return pressed || released ? 1 : 0; } }
+		public static int touchCount { get { return fingers > 0 ? fingers : pressed || released ? 1 : 0; } }
 
 		// never throws: with no finger down it is a touch of finger 0 at the mouse position
 		public static Touch GetTouch(int index)
@@ -72,6 +79,12 @@ namespace UnityEngine
 			Touch t = new Touch();
 			t.position = mousePosition;
 			t.phase = released ? TouchPhase.Ended : TouchPhase.Began;
+			if (fingers == 1)
+				t.deltaPosition = new Vector2(move, 0);
+			if (fingers == 2)
+				t.position += new Vector2(index == 0 ? -spacing / 2 : spacing / 2, 0);
+			if (fingers > 0 && !pressed)
+				t.phase = TouchPhase.Moved;
 			return t;
 		}
 	}

@@ -66,6 +66,39 @@ namespace UnityEngine
 			Input.tap_pending = target;
 		}
 
+		// A finger pressed (one frame), moved dx pixels to the right over `seconds`, lifted (one frame).
+		public static void Drag(float dx, float seconds)
+		{
+			Gesture(1, dx, seconds);
+		}
+
+		// Two fingers pressed, their spacing grown by d pixels (shrunk if d < 0) over `seconds`, lifted.
+		public static void Pinch(float d, float seconds)
+		{
+			Gesture(2, d, seconds);
+		}
+
+		static void Gesture(int fingers, float d, float seconds)
+		{
+			Input.fingers = fingers;
+			Input.spacing = Math.Max(0f, -d) + 100f;
+			Input.pressed = true;
+			RunFrame(0.05f);
+			Input.pressed = false;
+			for (float done = 0f; done < seconds - 1e-5f && !quit; done += 0.05f)
+			{
+				float f = Math.Min(0.05f, seconds - done);
+				Input.move = d * f / seconds;
+				Input.spacing += Input.move;
+				RunFrame(f);
+			}
+			// the release frame: NextFrame turns a press into its release
+			Input.fingers = 0;
+			Input.move = 0f;
+			Input.pressed = true;
+			RunFrame(0.05f);
+		}
+
 		public static void Pause(bool paused)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())

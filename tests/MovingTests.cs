@@ -285,8 +285,7 @@ public class MovingTests
 
 	// ---------- J17 camera
 
-	// The camera zooms in for the shovel's edit mode and back out after. (Drags and pinches are
-	// beyond the example's input, which only taps.)
+	// The camera zooms in for the shovel's edit mode and back out after.
 	[Fact]
 	public void TheCameraZoomsForEditing()
 	{
@@ -297,6 +296,38 @@ public class MovingTests
 
 		GameRun.Run(data, "wait 2", "press MainGUI.selectTool SHOVEL", "press MainGUI.selectHability 1", "wait 2", "press MainGUI.selectHability 1", "wait 2", "quit");
 		Assert.Equal(40f, Visor3DActivity.getInstance().main_camera.fieldOfView, 1);
+	}
+
+	// A finger dragged sideways turns the camera around the character that way. Its release is no
+	// tap: with too heavy a bag a tap, even on nothing, has Mun refuse to walk.
+	[Theory]
+	[InlineData(20f)]
+	[InlineData(-20f)]
+	public void ADragTurnsTheCamera(float dx)
+	{
+		string output = GameRun.Run(Saved(56, 35), "wait 2", "press ItemsActivity.addInventoryNumObject STONE 500 false", "drag " + dx + " 1", "wait 1", "show", "quit");
+
+		float y = GameObject.Find("/CameraPivot").transform.localEulerAngles.y;
+		float turn = y > 180f ? y - 360f : y;
+		Assert.Equal(Math.Sign(dx), Math.Sign(turn));
+		Assert.InRange(Math.Abs(turn), 10f, 30f);
+		Assert.DoesNotContain(Mun("cant_move"), output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// Spreading two fingers zooms in (a narrower view), closing them zooms out, within 20-50 degrees.
+	[Theory]
+	[InlineData(100f, 20f, 40f)]
+	[InlineData(-100f, 40f, 50f)]
+	[InlineData(1000f, 20f, 20f)]
+	[InlineData(-1000f, 50f, 50f)]
+	public void APinchZoomsWithinItsBounds(float d, float min, float max)
+	{
+		GameRun.Run(Saved(56, 35), "wait 2", "pinch " + d + " 1", "wait 1", "quit");
+
+		float fov = Visor3DActivity.getInstance().main_camera.fieldOfView;
+		Assert.InRange(fov, min - 0.01f, max + 0.01f);
+		Assert.NotEqual(40f, fov, 1);
 	}
 
 	// ---------- J18 lantern
