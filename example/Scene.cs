@@ -27,12 +27,12 @@ public static class Scene
 		{ "/Templates/Enemy_drop", "PickableData BoxCollider isTrigger=true" },
 		// the world's pickables (ScenarioManager spawns them; PickableData reads key, quantity and b_herb): which mushroom, herb and
 		// flower each prefab is, is not in the code (mushroom_prefabs: green, blue, yellow, dark forest; plant_prefabs: blue forest and
-		// desert, yellow, green, snow and dark forest); herbs need the sickle
-		{ "/Templates/Feather", "PickableData BoxCollider isTrigger=true key=FEATHER quantity=1" },
-		{ "/Prefabs/frog", "PickableData BoxCollider isTrigger=true key=FROG quantity=1" },
-		{ "/Prefabs/Mushroom_{RED,BLUE,YELLOW,BROWN}", "PickableData BoxCollider isTrigger=true key=MUSHROOM_{RED,BLUE,YELLOW,BROWN} quantity=1" },
-		{ "/Prefabs/Herb_{THORNS,SALVIA,FERN,LINEN}", "PickableData BoxCollider isTrigger=true key={THORNS,SALVIA,FERN,LINEN} quantity=1 b_herb=true" },
-		{ "/Prefabs/Flower_{LAVENDER,HIBISCUS,VIOLET,LILY,ROSE}", "PickableData BoxCollider isTrigger=true key={LAVENDER,HIBISCUS,VIOLET,LILY,ROSE} quantity=1" },
+		// desert, yellow, green, snow and dark forest); herbs need the sickle. Each is small: only a step onto its own tile touches it.
+		{ "/Templates/Feather", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key=FEATHER quantity=1" },
+		{ "/Prefabs/frog", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key=FROG quantity=1" },
+		{ "/Prefabs/Mushroom_{RED,BLUE,YELLOW,BROWN}", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key=MUSHROOM_{RED,BLUE,YELLOW,BROWN} quantity=1" },
+		{ "/Prefabs/Herb_{THORNS,SALVIA,FERN,LINEN}", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key={THORNS,SALVIA,FERN,LINEN} quantity=1 b_herb=true" },
+		{ "/Prefabs/Flower_{LAVENDER,HIBISCUS,VIOLET,LILY,ROSE}", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key={LAVENDER,HIBISCUS,VIOLET,LILY,ROSE} quantity=1" },
 		{ "/Templates/{Courage,Shell,Speed_up,Cure,Immolate}", "ParticleSystem" },
 		{ "/Templates/{Monster.type}", "MonsterController monster_type={Monster.type}" },
 		{ "/Templates/{Monster.type}/anim", "Animation clips=Idle*,Walk*,Attack,Hability,Hit,Die" },

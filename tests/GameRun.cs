@@ -11,6 +11,12 @@ using Xunit;
 /// </summary>
 public static class GameRun
 {
+	// A test that does not seed Random itself starts from this seed, whatever ran before it.
+	static GameRun()
+	{
+		UnityEngine.Random.InitState(0);
+	}
+
 	public static string NewDataFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -34,6 +40,7 @@ public static class GameRun
 		{
 			Console.SetOut(console);
 			File.Delete(file);
+			UnityEngine.Random.InitState(0);
 		}
 		return output.ToString();
 	}

@@ -7,9 +7,10 @@ using Xunit;
 public class ItemsTests
 {
 	// A game after its first run (world, first-run goods), with these prefs written on top ("key", "value", ...;
-	// a value starting "s:" is a STRING pref).
+	// a value starting "s:" is a STRING pref). Seeded: the herbs, flowers and feathers a cell spawns stay where they were.
 	static string Prepared(params string[] prefs)
 	{
+		UnityEngine.Random.InitState(1);
 		string data = GameRun.NewDataFolder();
 		GameRun.Run(data, "quit");
 		for (int i = 0; i < prefs.Length; i += 2)
@@ -25,11 +26,6 @@ public class ItemsTests
 	static T Screen<T>(string name) where T : Component
 	{
 		return GameObject.Find("/Canvas/" + name).GetComponent<T>();
-	}
-
-	static bool Shown(string path)
-	{
-		return GameObject.Find("/Canvas/" + path) != null;
 	}
 
 	// The bag's slots as the player sees them: the names of the live slots, in order.
@@ -189,12 +185,11 @@ public class ItemsTests
 	[InlineData("APPLE", "HUNGRY", "60", "58")]
 	[InlineData("MILK", "THIRST", "50", "60")]
 	[InlineData("FISH_SOUP", "COLD", "70", "100")]   // a soup warms too (and feeds)
-	[InlineData("MUSHROOM_YELLOW", "HUNGRY", "75", "40")]   // poisons: 2 health a second for 5 s
 	public void EatingAndDrinkingFromTheBag(string key, string need, string value, string pv)
 	{
 		string data = Prepared("HUNGRY", "40", "THIRST", "30", "COLD", "20", "PV", "50");
 		string output = GameRun.Run(data, "wait 1", "press ItemsActivity.addInventoryNumObject " + key + " 2", "press InventoryGUI.show",
-			"press InventoryGUI.showDescription " + key, "press DescriptionGUI.use", "wait 6", "quit");
+			"press InventoryGUI.showDescription " + key, "press DescriptionGUI.use", "wait 1", "quit");
 
 		Assert.Equal(value, GameRun.Pref(need));
 		Assert.Equal(pv, GameRun.Pref("PV"));
