@@ -161,7 +161,7 @@ public class MainActivity : Activity {
 
             ItemsActivity.getInstance().addPantryNumObject("SNACK",5);
             ItemsActivity.getInstance().addPantryNumObject("WATER_BOTTLE",2);
-            AppPlayerPrefs.recordValue("TENT_count","3",AppPlayerPrefs.PARAM_TYPE.INT);
+            ItemsActivity.getInstance().addInventoryNumObject("TENT",3,false);
             loadBattery();
         }
 

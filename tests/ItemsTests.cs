@@ -13,6 +13,7 @@ public class ItemsTests
 		UnityEngine.Random.InitState(1);
 		string data = GameRun.NewDataFolder();
 		GameRun.Run(data, "quit");
+		AppPlayerPrefs.recordValue("TENT_n_inventory", "0", AppPlayerPrefs.PARAM_TYPE.INT);   // the bag holds only what a test gives
 		for (int i = 0; i < prefs.Length; i += 2)
 		{
 			if (prefs[i + 1].StartsWith("s:"))

@@ -45,6 +45,7 @@ public class SessionTests
 		Assert.Equal("1", GameRun.Pref("first_init"));
 		Assert.Equal("100", GameRun.Pref("HUNGRY"));
 		Assert.Equal("5", GameRun.Pref("SNACK_n_pantry"));
+		Assert.Equal("3", GameRun.Pref("TENT_n_inventory"));
 		Assert.Equal("56", GameRun.Pref("current_cell"));
 		Assert.Equal("35", GameRun.Pref("current_node"));
 		Assert.Equal(144, Directory.GetFiles(data, "Cell*.xml").Length);
