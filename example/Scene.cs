@@ -34,7 +34,7 @@ public static class Scene
 		{ "/Prefabs/Herb_{THORNS,SALVIA,FERN,LINEN}", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key={THORNS,SALVIA,FERN,LINEN} quantity=1 b_herb=true" },
 		{ "/Prefabs/Flower_{LAVENDER,HIBISCUS,VIOLET,LILY,ROSE}", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key={LAVENDER,HIBISCUS,VIOLET,LILY,ROSE} quantity=1" },
 		{ "/Templates/{Courage,Shell,Speed_up,Cure,Immolate}", "ParticleSystem" },
-		{ "/Templates/{Monster.type}", "MonsterController monster_type={Monster.type}" },
+		{ "/Templates/{Monster.type}", "MonsterController monster_type={Monster.type} monster_data_controller=/Templates/{Monster.type}/monster_data_controller" },
 		{ "/Templates/{Monster.type}/anim", "Animation clips=Idle*,Walk*,Attack,Hability,Hit,Die" },
 		{ "/Templates/{Monster.type}/collider", "BoxCollider" },
 		{ "/Templates/{Monster.type}/monster_data_controller", "EnemyDataController" },

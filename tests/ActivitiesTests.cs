@@ -356,4 +356,14 @@ public class ActivitiesTests
 		Assert.False(Radar().fase1.activeSelf);
 		Assert.DoesNotContain("Exception", output);
 	}
+
+	// J46: the magic staff casts; each spell shows its damage on the monster's own data panel.
+	[Fact]
+	public void TheMagicStaffDefeatsTheMonster()
+	{
+		string output = GameRun.Run(Game(10, "INTELLIGENCE=40"), "wait 0.1", "press MainGUI.selectTool MAGIC_STAFF", "tap CARROT(Clone)", "tap SNOW_CHAMAL(Clone)", "wait 12");
+
+		Assert.Equal("1", GameRun.Pref("n_monsters"));
+		Assert.DoesNotContain("Exception", output);
+	}
 }
