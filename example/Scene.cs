@@ -384,7 +384,7 @@ public static class Scene
 		for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || keep_null.Contains(t.Name + "." + f.Name))
+				if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null || !f.IsPublic || keep_null.Contains(t.Name + "." + f.Name))
 					continue;
 				object v = f.GetValue(mb);
 				Type ft = f.FieldType;

@@ -1,16 +1,9 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// Keeps the activities. Registering one opens it, so every activity is OPENED once its
-/// getInstance returns.
+/// Registering an activity opens it, so every activity is OPENED once its getInstance returns.
 /// </summary>
 public class ActivityManager
 {
 	static ActivityManager _instance;
-
-	List<Activity> activities = new List<Activity>();
-	// Activities left out of any closing of all activities; nothing in the game closes them.
-	List<Activity> exception_list = new List<Activity>();
 
 	public static ActivityManager getInstance()
 	{
@@ -22,12 +15,11 @@ public class ActivityManager
 
 	public void register(Activity activity)
 	{
-		activities.Add(activity);
 		activity.init();
 	}
 
+	// Would leave the activity out of a closing of all activities; nothing in the game closes them.
 	public void addActivityToExceptionList(Activity activity)
 	{
-		exception_list.Add(activity);
 	}
 }

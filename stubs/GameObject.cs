@@ -11,8 +11,6 @@ namespace UnityEngine
 		internal bool m_active = true;
 		Transform m_transform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool root)

@@ -8,14 +8,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
 		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
-		public TouchPhase phase;
 	}
 
 	public static class Input
@@ -78,13 +75,10 @@ namespace UnityEngine
 		{
 			Touch t = new Touch();
 			t.position = mousePosition;
-			t.phase = released ? TouchPhase.Ended : TouchPhase.Began;
 			if (fingers == 1)
 				t.deltaPosition = new Vector2(move, 0);
 			if (fingers == 2)
 				t.position += new Vector2(index == 0 ? -spacing / 2 : spacing / 2, 0);
-			if (fingers > 0 && !pressed)
-				t.phase = TouchPhase.Moved;
 			return t;
 		}
 	}

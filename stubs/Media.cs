@@ -107,15 +107,9 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component {
 
-		public bool isPlaying { get; private set; }
+		public void Play() { }
 
-		public void Play() {
-			isPlaying = true;
-		}
-
-		public void Stop() {
-			isPlaying = false;
-		}
+		public void Stop() { }
 	}
 
 	public class Renderer : Component {

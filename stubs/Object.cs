@@ -37,20 +37,11 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public override bool Equals(object o) { return ReferenceEquals(this, o); }
-		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
 		// Takes effect at the end of the frame (PlayerLoop).
 		public static void Destroy(Object obj)
 		{
 			if (!IsNull(obj))
 				PlayerLoop.destroy_queue.Add(obj);
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Clone(original, false, Vector3.zero, Quaternion.identity);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -121,7 +112,7 @@ namespace UnityEngine
 		}
 
 		// Engine components (this assembly) keep all their fields; game scripts keep their serialized ones
-		// (public, or marked SerializeField; not NonSerialized), as Unity does.
+		// (public, not NonSerialized), as Unity does.
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
 		{
 			if (from is Behaviour)
@@ -134,7 +125,7 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null)
 						continue;
-					if (!engine && ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || !Serialized(f.FieldType)))
+					if (!engine && (!f.IsPublic || !Serialized(f.FieldType)))
 						continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}

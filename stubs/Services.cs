@@ -84,7 +84,7 @@ namespace UnityEngine
 		}
 	}
 
-	// A store of ints, floats and strings, written to persistentDataPath/playerprefs.json on every
+	// A store of ints and strings, written to persistentDataPath/playerprefs.json on every
 	// change; read again when persistentDataPath changes.
 	public static class PlayerPrefs
 	{
@@ -123,12 +123,6 @@ namespace UnityEngine
 			return v == null ? defaultValue : int.Parse(v);
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			string v = Get(key, 'f');
-			return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			string v = Get(key, 's');
@@ -136,16 +130,7 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, 's', value); }
-
-		public static bool HasKey(string key) { return Store.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			Store.Remove(key);
-			Save();
-		}
 
 		public static void DeleteAll()
 		{
@@ -239,7 +224,6 @@ namespace UnityEngine
 		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
 		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
-		public byte[] bytes { get { return m_bytes; } }
 	}
 
 	public class AudioClip : Object

@@ -127,11 +127,6 @@ namespace UnityEngine
 			PlayerLoop.ActiveChanged(gameObject, was);
 		}
 
-		public Transform root
-		{
-			get { return m_parent == null ? this : m_parent.root; }
-		}
-
 		public int childCount { get { return m_children.Count; } }
 
 		public Transform GetChild(int index)
