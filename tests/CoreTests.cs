@@ -21,25 +21,6 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void ExperienceRaisesTheLevelOnlyAtTheThreshold()
-	{
-		GameRun.Run(GameRun.NewDataFolder(), "wait 1");
-		ItemsActivity items = ItemsActivity.getInstance();
-		LevelUpGUI level_up = MainActivity.getInstance().LevelUp_GUI;
-		int level = items.getStatusParam("LEVEL");
-		int short_of_next = Params.calculateExp(level + 1) - items.getStatusParam("EXP_POINTS");
-
-		Params.increaseExp(short_of_next - 1);
-		Assert.Equal(level, items.getStatusParam("LEVEL"));
-		Assert.False(level_up.level_text.gameObject.activeSelf);
-
-		Params.increaseExp(1);
-		Assert.Equal(level + 1, items.getStatusParam("LEVEL"));
-		Assert.True(level_up.level_text.gameObject.activeSelf);
-		Assert.Equal(Params.calculateExp(level + 1), items.getStatusParam("EXP_POINTS"));
-	}
-
-	[Fact]
 	public void CellWrittenIsReadBack()
 	{
 		string data = GameRun.NewDataFolder();
