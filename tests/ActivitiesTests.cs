@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -14,18 +13,7 @@ public class ActivitiesTests
 	static string Game(int cell, params string[] prefs)
 	{
 		UnityEngine.Random.InitState(cell);
-		string data = GameRun.NewDataFolder();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-		string[] common = { "first_init_scenario=1", "current_node=35", "intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1", "chest_tuto=1", "stairs_tuto=1", "current_cell=" + cell };
-		foreach (string pref in common.Concat(prefs))
-		{
-			string[] kv = pref.Split(new char[] { '=' }, 2);
-			if (kv[1].StartsWith("s:"))
-				AppPlayerPrefs.recordValue(kv[0], kv[1].Substring(2), AppPlayerPrefs.PARAM_TYPE.STRING);
-			else
-				AppPlayerPrefs.recordValue(kv[0], kv[1], AppPlayerPrefs.PARAM_TYPE.INT);
-		}
-		return data;
+		return GameRun.Saved(new[] { "first_init_scenario=1", "current_node=35" }.Concat(GameRun.tutorial_done).Append("current_cell=" + cell).Concat(prefs).ToArray());
 	}
 
 	static string Text(string key, string sheet)

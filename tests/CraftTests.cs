@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,11 +19,7 @@ public class CraftTests
 	// A data folder whose player has seen the intro and the tutorial, with these prefs too ("KEY=N").
 	static string Ready(params string[] prefs)
 	{
-		string data = GameRun.NewDataFolder();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-		foreach (string kv in new[] { "intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1", "chest_tuto=1", "stairs_tuto=1" }.Concat(prefs))
-			AppPlayerPrefs.recordValue(kv.Split('=')[0], kv.Split('=')[1], AppPlayerPrefs.PARAM_TYPE.INT);
-		return data;
+		return GameRun.Saved(GameRun.tutorial_done.Concat(prefs).ToArray());
 	}
 
 	static string Play(string data, string[] start, params string[] commands)

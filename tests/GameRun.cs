@@ -24,6 +24,30 @@ public static class GameRun
 		return dir;
 	}
 
+	// The saved values of a player past the intro and the first tutorial.
+	public static readonly string[] tutorial_done = { "intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1", "chest_tuto=1", "stairs_tuto=1" };
+
+	// A new data folder holding these saved values ("key=value"; a value "s:..." is a STRING), GAME_DATA_DIR set to it.
+	public static string Saved(params string[] prefs)
+	{
+		return Write(NewDataFolder(), prefs);
+	}
+
+	// Writes these saved values (as Saved) into the data folder, GAME_DATA_DIR set to it.
+	public static string Write(string data, params string[] prefs)
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+		foreach (string pref in prefs)
+		{
+			string key = pref.Split('=')[0], value = pref.Substring(key.Length + 1);
+			if (value.StartsWith("s:"))
+				AppPlayerPrefs.recordValue(key, value.Substring(2), AppPlayerPrefs.PARAM_TYPE.STRING);
+			else
+				AppPlayerPrefs.recordValue(key, value, AppPlayerPrefs.PARAM_TYPE.INT);
+		}
+		return data;
+	}
+
 	public static string Run(string data, params string[] commands)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);

@@ -6,22 +6,14 @@ using Xunit;
 // Jobs J20-J28: pantry, bag, discard, description, eat and drink, potions, in-app shop, pick-ups, chests.
 public class ItemsTests
 {
-	// A game after its first run (world, first-run goods), with these prefs written on top ("key", "value", ...;
-	// a value starting "s:" is a STRING pref). Seeded: the herbs, flowers and feathers a cell spawns stay where they were.
+	// A game after its first run (world, first-run goods), with these prefs ("key=value") written on top; the bag
+	// holds only what a test gives. Seeded: the herbs, flowers and feathers a cell spawns stay where they were.
 	static string Prepared(params string[] prefs)
 	{
 		UnityEngine.Random.InitState(1);
 		string data = GameRun.NewDataFolder();
 		GameRun.Run(data, "quit");
-		AppPlayerPrefs.recordValue("TENT_n_inventory", "0", AppPlayerPrefs.PARAM_TYPE.INT);   // the bag holds only what a test gives
-		for (int i = 0; i < prefs.Length; i += 2)
-		{
-			if (prefs[i + 1].StartsWith("s:"))
-				AppPlayerPrefs.recordValue(prefs[i], prefs[i + 1].Substring(2), AppPlayerPrefs.PARAM_TYPE.STRING);
-			else
-				AppPlayerPrefs.recordValue(prefs[i], prefs[i + 1], AppPlayerPrefs.PARAM_TYPE.INT);
-		}
-		return data;
+		return GameRun.Write(data, new[] { "TENT_n_inventory=0" }.Concat(prefs).ToArray());
 	}
 
 	static T Screen<T>(string name) where T : Component
@@ -59,7 +51,7 @@ public class ItemsTests
 	[Fact]
 	public void PantryAtTheSpaceshipStoresAndTakesFood()
 	{
-		string data = Prepared("intro_end", "1", "current_node", "36", "current_quest_0", "2", "accepted_quest", "s:56-0", "current_quest_56_phase", "1");
+		string data = Prepared("intro_end=1", "current_node=36", "current_quest_0=2", "accepted_quest=s:56-0", "current_quest_56_phase=1");
 		string output = GameRun.Run(data, "wait 2", "tap Spaceship(Clone)", "wait 1", "show",
 			"press PantryGUI.AddItemtoInventory SNACK", "press PantryGUI.AddItemtoInventory SNACK", "press PantryGUI.AddItemtoInventory WATER_BOTTLE",
 			"press PantryGUI.AddItemtoPantry SNACK", "wait 1", "quit");
@@ -188,7 +180,7 @@ public class ItemsTests
 	[InlineData("FISH_SOUP", "COLD", "70", "100")]   // a soup warms too (and feeds)
 	public void EatingAndDrinkingFromTheBag(string key, string need, string value, string pv)
 	{
-		string data = Prepared("HUNGRY", "40", "THIRST", "30", "COLD", "20", "PV", "50");
+		string data = Prepared("HUNGRY=40", "THIRST=30", "COLD=20", "PV=50");
 		string output = GameRun.Run(data, "wait 1", "press ItemsActivity.addInventoryNumObject " + key + " 2", "press InventoryGUI.show",
 			"press InventoryGUI.showDescription " + key, "press DescriptionGUI.use", "wait 1", "quit");
 
@@ -206,7 +198,7 @@ public class ItemsTests
 	[Fact]
 	public void PotionsAndUtilityItemsTakeEffectAndAreSpent()
 	{
-		string data = Prepared("PV", "50", "PE", "20");
+		string data = Prepared("PV=50", "PE=20");
 		string output = GameRun.Run(data, "wait 1", "press ItemsActivity.addInventoryNumObject HEALTH_POTION 1", "press ItemsActivity.addInventoryNumObject LUCK_POTION 1",
 			"press ItemsActivity.addInventoryNumObject MUSHROOM_BLUE 1",
 			"press InventoryGUI.show", "press InventoryGUI.showDescription HEALTH_POTION", "press DescriptionGUI.use",
@@ -227,7 +219,7 @@ public class ItemsTests
 	[Fact]
 	public void ShopOpensFromTheHudAndTheBagAndGrantsNothing()
 	{
-		string data = Prepared("map_tuto", "1");
+		string data = Prepared("map_tuto=1");
 		string output = GameRun.Run(data, "wait 1", "press MainGUI.showShop", "press InappGUI.buy", "wait 0.1", "show",
 			"press InappGUI.hide", "press InventoryGUI.show", "press InventoryGUI.showInappGUI", "wait 0.1", "quit");
 
@@ -246,7 +238,7 @@ public class ItemsTests
 	[Fact]
 	public void WalkingOntoADropPicksItUp()
 	{
-		string data = Prepared("intro_end", "1", "pantry_tuto", "1", "map_tuto", "1");
+		string data = Prepared("intro_end=1", "pantry_tuto=1", "map_tuto=1");
 		GameRun.Run(data, "wait 1", "quit");
 		GameObject drop_prefab = TemplatesActivity.getInstance().getTemplateGObyName("Enemy_drop");
 		PickableData drop = Lay(drop_prefab, "Tile 37", "FEATHER");
@@ -259,7 +251,7 @@ public class ItemsTests
 	[Fact]
 	public void HerbsNeedTheSickle()
 	{
-		string data = Prepared("intro_end", "1", "pantry_tuto", "1", "map_tuto", "1", "direction_tuto", "1", "SICKLE_LV", "1");
+		string data = Prepared("intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1", "SICKLE_LV=1");
 		GameRun.Run(data, "wait 1", "quit");
 		PickableData herb = Lay(MainActivity.getInstance().scenario_manager.plant_prefabs[2], "Tile 36", "FERN");
 
@@ -279,7 +271,7 @@ public class ItemsTests
 	[Fact]
 	public void TutorialChestGivesTheHammerAndWood()
 	{
-		string data = Prepared("intro_end", "1", "pantry_tuto", "1", "map_tuto", "1", "direction_tuto", "1");
+		string data = Prepared("intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1");
 		string output = GameRun.Run(data, "wait 2", "press ScenarioManager.cellRight", "wait 5", "tap Tile 19", "wait 8", "quit");
 
 		Assert.Equal("57", GameRun.Pref("current_cell"));
@@ -293,8 +285,8 @@ public class ItemsTests
 	[Fact]
 	public void LockedChestOpensOnlyWithItsKey()
 	{
-		string data = Prepared("intro_end", "1", "pantry_tuto", "1", "map_tuto", "1", "direction_tuto", "1", "chest_tuto", "1",
-			"current_cell", "58", "current_node", "36");
+		string data = Prepared("intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1", "chest_tuto=1",
+			"current_cell=58", "current_node=36");
 		string output = GameRun.Run(data, "wait 2", "tap Tile 43", "wait 6", "show",
 			"press ItemsActivity.addInventoryNumObject SILVER_KEY 1", "tap Tile 36", "wait 5", "tap Tile 43", "wait 6", "quit");
 

@@ -10,17 +10,10 @@ using Xunit;
 public class MovingTests
 {
 	// A saved game past the intro and the tutorial locks, standing in that cell on that tile; more
-	// prefs (key, value, ...) may follow.
+	// prefs ("key=value") may follow.
 	static string Saved(int cell, int node, params string[] prefs)
 	{
-		string data = GameRun.NewDataFolder();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-		string[] all = new string[] { "first_init_scenario", "1", "current_cell", cell.ToString(), "current_node", node.ToString(), "intro_end", "1",
-			"pantry_tuto", "1", "map_tuto", "1", "direction_tuto", "1", "chest_tuto", "1", "stairs_tuto", "1" }.Concat(prefs).ToArray();
-		for (int i = 0; i < all.Length; i += 2)
-			if (all[i] != "")
-				AppPlayerPrefs.recordValue(all[i], all[i + 1], AppPlayerPrefs.PARAM_TYPE.INT);
-		return data;
+		return GameRun.Saved(new[] { "first_init_scenario=1", "current_cell=" + cell, "current_node=" + node }.Concat(GameRun.tutorial_done).Concat(prefs).ToArray());
 	}
 
 	// The player reads each line to its end, then taps on, n times.
@@ -130,13 +123,13 @@ public class MovingTests
 	// The tutorial, the magic barriers and the missing shovel keep the player in the cell with a
 	// word from Mun.
 	[Theory]
-	[InlineData(56, 36, 58, "not_ready_to_explore", "map_tuto", "0")]
-	[InlineData(56, 36, 3, "not_ready_to_explore", "stairs_tuto", "0")]
-	[InlineData(41, 32, 40, "not_pass", "", "")]
-	[InlineData(58, 36, 3, "craft_shovel", "SAW_LV", "1")]
-	public void ALockedExitKeepsThePlayerInTheCell(int cell, int node, int exit, string message, string key, string value)
+	[InlineData(56, 36, 58, "not_ready_to_explore", "map_tuto=0")]
+	[InlineData(56, 36, 3, "not_ready_to_explore", "stairs_tuto=0")]
+	[InlineData(41, 32, 40, "not_pass")]
+	[InlineData(58, 36, 3, "craft_shovel", "SAW_LV=1")]
+	public void ALockedExitKeepsThePlayerInTheCell(int cell, int node, int exit, string message, params string[] prefs)
 	{
-		string output = GameRun.Run(Saved(cell, node, key, value), Cmds("wait 2", "tap Tile " + exit, "wait 8", Next(3), "quit"));
+		string output = GameRun.Run(Saved(cell, node, prefs), Cmds("wait 2", "tap Tile " + exit, "wait 8", Next(3), "quit"));
 
 		Assert.Equal(cell.ToString(), GameRun.Pref("current_cell"));
 		Assert.Equal(exit.ToString(), GameRun.Pref("current_node"));
@@ -159,7 +152,7 @@ public class MovingTests
 	[Fact]
 	public void TheMapShowsTheExploredCellsAndWhereThePlayerIs()
 	{
-		string data = Saved(56, 35, "map_tuto", "0");
+		string data = Saved(56, 35, "map_tuto=0");
 		for (int i = 0; i < 14; i++)
 			AppPlayerPrefs.recordValue("cell_" + i + "_discovered", "1", AppPlayerPrefs.PARAM_TYPE.INT);
 		string output = GameRun.Run(data, "wait 2", "press MainGUI.showMap", "wait 1", "show", "quit");
@@ -217,7 +210,7 @@ public class MovingTests
 	[Fact]
 	public void TheNorthPortalSetsItsOwnFlag()
 	{
-		string output = GameRun.Run(Saved(11, 36, "first_portal_enabled", "1"), Cmds("wait 2", Next(3), "press ItemsActivity.addInventoryNumObject SPHERE 1", "tap Tile 37", "wait 3", "quit"));
+		string output = GameRun.Run(Saved(11, 36, "first_portal_enabled=1"), Cmds("wait 2", Next(3), "press ItemsActivity.addInventoryNumObject SPHERE 1", "tap Tile 37", "wait 3", "quit"));
 
 		Assert.Equal("1", GameRun.Pref("north_portal_enabled"));
 		Assert.Equal("2", GameRun.Pref("current_quest_87_phase"));
@@ -227,7 +220,7 @@ public class MovingTests
 	[Fact]
 	public void AnActivePortalOpensTheMapOfPortals()
 	{
-		RunClickingSlot(Saved(87, 20, "first_portal_enabled", "1"), 113, Cmds("wait 2", Next(3), "tap Tile 21", Next(3), "wait 8", "quit"));
+		RunClickingSlot(Saved(87, 20, "first_portal_enabled=1"), 113, Cmds("wait 2", Next(3), "tap Tile 21", Next(3), "wait 8", "quit"));
 
 		Assert.Equal(MapGUI.Mode.PORTAL, MainActivity.getInstance().Map_GUI.map_mode);
 		Assert.Equal("113", GameRun.Pref("current_cell"));
@@ -289,7 +282,7 @@ public class MovingTests
 	[Fact]
 	public void TheCameraZoomsForEditing()
 	{
-		string data = Saved(56, 35, "SHOVEL_LV", "1");
+		string data = Saved(56, 35, "SHOVEL_LV=1");
 		GameRun.Run(data, "wait 2", "press MainGUI.selectTool SHOVEL", "press MainGUI.selectHability 1", "wait 2", "quit");
 		Camera camera = Visor3DActivity.getInstance().main_camera;
 		Assert.Equal(20f, camera.fieldOfView, 1);

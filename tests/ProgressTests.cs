@@ -11,10 +11,7 @@ public class ProgressTests
 	{
 		string data = GameRun.NewDataFolder();
 		GameRun.Run(data, "quit");
-		AppPlayerPrefs.recordValue("intro_end", "1", AppPlayerPrefs.PARAM_TYPE.INT);
-		foreach (string kv in prefs)
-			AppPlayerPrefs.recordValue(kv.Split('=')[0], kv.Split('=')[1], AppPlayerPrefs.PARAM_TYPE.INT);
-		return data;
+		return GameRun.Write(data, new[] { "intro_end=1" }.Concat(prefs).ToArray());
 	}
 
 	static bool Active(string path)

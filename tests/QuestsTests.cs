@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,18 +10,7 @@ public class QuestsTests
 	// ("KEY=N", or "KEY=s:TEXT" for a STRING pref).
 	static string At(int cell, int node, params string[] prefs)
 	{
-		string data = GameRun.NewDataFolder();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-		string[] start = { "first_init_scenario=1", "current_cell=" + cell, "current_node=" + node, "intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1", "chest_tuto=1", "stairs_tuto=1" };
-		foreach (string kv in start.Concat(prefs))
-		{
-			string key = kv.Split('=')[0], value = kv.Substring(key.Length + 1);
-			if (value.StartsWith("s:"))
-				AppPlayerPrefs.recordValue(key, value.Substring(2), AppPlayerPrefs.PARAM_TYPE.STRING);
-			else
-				AppPlayerPrefs.recordValue(key, value, AppPlayerPrefs.PARAM_TYPE.INT);
-		}
-		return data;
+		return GameRun.Saved(new[] { "first_init_scenario=1", "current_cell=" + cell, "current_node=" + node }.Concat(GameRun.tutorial_done).Concat(prefs).ToArray());
 	}
 
 	static string Play(string data, params string[] commands)

@@ -19,18 +19,6 @@ public class SessionTests
 		"tap Tile 44", "wait 6", "tap Tile 44", "wait 3", "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1", "wait 1",
 		"press StructuresGUI.selectStructure 1", "wait 1", "tap /Scenario/Tile 52/EditTile", "wait 5" }).ToArray();
 
-	// A data folder whose INT prefs are set before the first start ("key=value").
-	static string Folder(params string[] prefs)
-	{
-		string data = GameRun.NewDataFolder();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-		foreach (string p in prefs)
-			AppPlayerPrefs.recordValue(p.Split('=')[0], p.Split('=')[1], AppPlayerPrefs.PARAM_TYPE.INT);
-		return data;
-	}
-
-	static readonly string[] tutorial_done = { "intro_end=1", "pantry_tuto=1", "map_tuto=1", "direction_tuto=1", "chest_tuto=1", "stairs_tuto=1" };
-
 	static int Now()
 	{
 		return (int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
@@ -84,7 +72,7 @@ public class SessionTests
 		Assert.DoesNotContain("Exception", output);
 
 		// a later start skips the intro and goes on with the tutorial where it stopped
-		output = GameRun.Run(Folder("intro_end=1", "pantry_tuto=1"), "wait 3", "show");
+		output = GameRun.Run(GameRun.Saved("intro_end=1", "pantry_tuto=1"), "wait 3", "show");
 		Assert.True(MainActivity.getInstance().b_intro_end);
 		Assert.Equal(2, MainActivity.getInstance().tuto_step);
 		Assert.Contains("Dialog_text: " + Language.Get("start_exploration", "Mun_dialog"), output);
@@ -112,7 +100,7 @@ public class SessionTests
 	[InlineData("Tile 3", "intro_end=1", "pantry_tuto=1", "map_tuto=1")]   // west before the stairs were built
 	public void TutorialRefusesToLeaveTooEarly(string exit, params string[] prefs)
 	{
-		string output = GameRun.Run(Folder(prefs), "wait 3", "press MainGUI.NextMessage", "wait 1", "tap " + exit, "wait 8", "show");
+		string output = GameRun.Run(GameRun.Saved(prefs), "wait 3", "press MainGUI.NextMessage", "wait 1", "tap " + exit, "wait 8", "show");
 
 		Assert.Equal("56", GameRun.Pref("current_cell"));
 		Assert.Contains("Dialog_text: " + Language.Get("not_ready_to_explore", "Mun_dialog"), output);
@@ -157,7 +145,7 @@ public class SessionTests
 	[Fact]
 	public void RateDialogFromTheSixthStartUntilRated()
 	{
-		string data = Folder("Num_inits=4");
+		string data = GameRun.Saved("Num_inits=4");
 		Assert.DoesNotContain("RateGUI", GameRun.Run(data, "wait 1", "show"));
 		Assert.Equal("5", GameRun.Pref("Num_inits"));
 
@@ -174,7 +162,7 @@ public class SessionTests
 	[Fact]
 	public void WatchedAdPutsTheOfferedItemsInTheBag()
 	{
-		GameRun.Run(Folder(tutorial_done), "wait 1");
+		GameRun.Run(GameRun.Saved(GameRun.tutorial_done), "wait 1");
 		MainActivity main = MainActivity.getInstance();
 		// the offer comes by itself after 120 to 300 s and stays 20 s
 		for (float t = 0f; t < 310f && !main.Main_GUI.ad_slot.activeSelf; t += 0.05f)
@@ -194,7 +182,7 @@ public class SessionTests
 	[Fact]
 	public void PauseAndQuitSaveWhereThePlayerIs()
 	{
-		string data = Folder(tutorial_done);
+		string data = GameRun.Saved(GameRun.tutorial_done);
 		GameRun.Run(data, "wait 1", "tap Tile 58", "wait 8", "tap Tile 12", "wait 3", "tap Tile 12", "wait 3", "quit");
 		Assert.Equal("57", GameRun.Pref("current_cell"));
 		Assert.Equal("12", GameRun.Pref("current_node"));
@@ -220,7 +208,7 @@ public class SessionTests
 	[Fact]
 	public void ResetWipesTheGameAndQuitsIntoAFirstRun()
 	{
-		string data = Folder(tutorial_done);
+		string data = GameRun.Saved(GameRun.tutorial_done);
 		string output = GameRun.Run(data, "wait 1", "press ItemsActivity.addInventoryNumObject WOOD 7", "press MainActivity.ResetGame", "wait 5", "show");
 
 		Assert.DoesNotContain("level_count", output);   // quit before the last command
@@ -244,7 +232,7 @@ public class SessionTests
 	[InlineData("9", false)]
 	public void EndOfTheGameOnlyOnceTheRadarChainIsDone(string quest_87, bool ends)
 	{
-		string data = Folder(tutorial_done.Concat(new string[] { "current_quest_87=" + quest_87, "current_quest_56=1" }).ToArray());
+		string data = GameRun.Saved(GameRun.tutorial_done.Concat(new string[] { "current_quest_87=" + quest_87, "current_quest_56=1" }).ToArray());
 		string output = GameRun.Run(data, "wait 2", "tap Spaceship(Clone)", "wait 4", "tap Spaceship(Clone)", "wait 3",
 			"press MainGUI.NextMessage", "wait 3", "press MainGUI.NextMessage", "wait 5", "show", "press MainGUI.NextMessage", "wait 12", "press MainGUI.showMap", "wait 2", "show");
 

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,16 +8,10 @@ using Xunit;
 public class ToolsTests
 {
 	// A saved game past the intro and the tutorial locks, standing in that cell on that tile; more
-	// prefs (key, value, ...) may follow.
+	// prefs ("key=value") may follow.
 	static string Saved(int cell, int node, params string[] prefs)
 	{
-		string data = GameRun.NewDataFolder();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-		string[] all = new string[] { "first_init_scenario", "1", "current_cell", cell.ToString(), "current_node", node.ToString(), "intro_end", "1",
-			"pantry_tuto", "1", "map_tuto", "1", "direction_tuto", "1", "chest_tuto", "1", "stairs_tuto", "1", "hoe_first_time", "1" }.Concat(prefs).ToArray();
-		for (int i = 0; i < all.Length; i += 2)
-			AppPlayerPrefs.recordValue(all[i], all[i + 1], AppPlayerPrefs.PARAM_TYPE.INT);
-		return data;
+		return GameRun.Saved(new[] { "first_init_scenario=1", "current_cell=" + cell, "current_node=" + node }.Concat(GameRun.tutorial_done).Append("hoe_first_time=1").Concat(prefs).ToArray());
 	}
 
 	// the game started, the commands, then what the screens show
@@ -66,7 +59,7 @@ public class ToolsTests
 	[Fact]
 	public void BowNeedsArrowsAndTheHoeHintsOnlyTheFirstTime()
 	{
-		string data = Saved(56, 35, "hoe_first_time", "0");
+		string data = Saved(56, 35, "hoe_first_time=0");
 		string output = Play(data, "press MainGUI.selectTool BOW", "wait 2", "show", "press MainGUI.NextMessage", "wait 1", "press MainGUI.selectTool HOE", "wait 4");
 
 		Assert.Contains(Said("no_arrow"), output);
@@ -97,7 +90,7 @@ public class ToolsTests
 	[InlineData(0, "5", 2, "no_energy")]    // any edit needs energy
 	public void AnEditWithoutWhatItNeedsIsRefused(int pe, string soil, int action, string message)
 	{
-		string output = Play(Saved(56, 35, "SOIL_n_inventory", soil), "press ItemsActivity.setStatusParam PE " + pe, "press MainGUI.selectTool SHOVEL",
+		string output = Play(Saved(56, 35, "SOIL_n_inventory=" + soil), "press ItemsActivity.setStatusParam PE " + pe, "press MainGUI.selectTool SHOVEL",
 			"press MainGUI.selectHability " + action, "tap Tile 35/EditTile", "wait 3");
 
 		Assert.Contains(Said(message), output);
@@ -121,7 +114,7 @@ public class ToolsTests
 	[Fact]
 	public void BuildingACampfireSpendsItsMaterials()
 	{
-		string output = Play(Saved(56, 35, "CAMPFIRE_enabled", "1", "WOOD_n_inventory", "5", "STONE_n_inventory", "6"),
+		string output = Play(Saved(56, 35, "CAMPFIRE_enabled=1", "WOOD_n_inventory=5", "STONE_n_inventory=6"),
 			"press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1", "show", "press StructuresGUI.selectStructure 4", "tap Tile 36/EditTile", "wait 2");
 
 		Assert.Contains("struct_buttons4/structures_names4: " + Language.Get("campfire", "Items"), output);
@@ -135,7 +128,7 @@ public class ToolsTests
 	[Fact]
 	public void TheMenuOffersKnownStructuresAndLocksThoseShortOfMaterials()
 	{
-		Play(Saved(56, 35, "CAMPFIRE_enabled", "1", "TABLE_enabled", "1", "WOOD_n_inventory", "3"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1");
+		Play(Saved(56, 35, "CAMPFIRE_enabled=1", "TABLE_enabled=1", "WOOD_n_inventory=3"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1");
 
 		Button[] buttons = MainActivity.getInstance().Main_GUI.Structures_GUI.struct_buttons;
 		Assert.Equal(new bool[] { false, false, false, false, true, false, true, false }, buttons.Select(b => b.gameObject.activeSelf).ToArray());
@@ -146,13 +139,13 @@ public class ToolsTests
 	[Fact]
 	public void StairsNeedAStepAndThenLeadUpIt()
 	{
-		string output = Play(Saved(56, 35, "WOOD_STAIRS_enabled", "1", "WOOD_n_inventory", "6"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1",
+		string output = Play(Saved(56, 35, "WOOD_STAIRS_enabled=1", "WOOD_n_inventory=6"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1",
 			"press StructuresGUI.selectStructure 1", "wait 4");
 		Assert.Contains(Said("no_build", "Actions"), output);   // flat ground all round
 		Assert.Equal(6, Count("WOOD"));
 
 		// cell 57: tile 52, east of 44, is one higher
-		Play(Saved(57, 44, "WOOD_STAIRS_enabled", "1", "WOOD_n_inventory", "3", "stairs_tuto", "0", "chest_tuto", "0"),
+		Play(Saved(57, 44, "WOOD_STAIRS_enabled=1", "WOOD_n_inventory=3", "stairs_tuto=0", "chest_tuto=0"),
 			"press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1", "press StructuresGUI.selectStructure 1", "tap Tile 52/EditTile", "wait 2",
 			"press MainGUI.selectTool EMPTY", "tap Tile 52", "wait 3");
 		Assert.Equal(4, Cell().structure[44]);   // on the lower tile, turned towards 52
@@ -164,7 +157,7 @@ public class ToolsTests
 	public void ABridgeSpansOneWaterTileAndCarriesThePlayer()
 	{
 		// cell 64: a one-tile-wide stream on 18-20, between tiles 10 and 26
-		Play(Saved(64, 10, "WOOD_BRIDGE_enabled", "1", "WOOD_n_inventory", "5", "ROPE_n_inventory", "1"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1",
+		Play(Saved(64, 10, "WOOD_BRIDGE_enabled=1", "WOOD_n_inventory=5", "ROPE_n_inventory=1"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1",
 			"press StructuresGUI.selectStructure 0", "tap Tile 18/EditTile", "wait 2", "press MainGUI.selectTool EMPTY", "tap Tile 26", "wait 3");
 
 		Assert.Equal(12, Cell().structure[18]);   // wood, turned along the crossing
@@ -175,7 +168,7 @@ public class ToolsTests
 	[Fact]
 	public void FenceSidesAddUpOnTheTile()
 	{
-		Play(Saved(56, 35, "FENCE_enabled", "1", "WOOD_n_inventory", "4"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1", "press StructuresGUI.selectStructure 7",
+		Play(Saved(56, 35, "FENCE_enabled=1", "WOOD_n_inventory=4"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1", "press StructuresGUI.selectStructure 7",
 			"tap Tile 35/editBlock_GO/EditSide3", "wait 2", "press MainGUI.selectHability 1", "press StructuresGUI.selectStructure 7", "tap Tile 35/editBlock_GO/EditSide1", "wait 2");
 
 		Assert.Equal(11010, Cell().structure[35]);
@@ -186,7 +179,7 @@ public class ToolsTests
 	[Fact]
 	public void DestroyingAStructureGivesHalfItsMaterialsBack()
 	{
-		string output = Play(Saved(56, 35, "CAMPFIRE_enabled", "1", "WOOD_n_inventory", "2", "STONE_n_inventory", "4"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1",
+		string output = Play(Saved(56, 35, "CAMPFIRE_enabled=1", "WOOD_n_inventory=2", "STONE_n_inventory=4"), "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 1",
 			"press StructuresGUI.selectStructure 4", "tap Tile 36/EditTile", "wait 2", "press MainGUI.selectHability 2", "tap Tile 36/EditTile", "wait 2");
 
 		Assert.Equal(-1, Cell().structure[36]);
@@ -199,7 +192,7 @@ public class ToolsTests
 	public void TheTutorialRuinIsDestroyedButAChestIsNot()
 	{
 		// cell 57: the ruin on 45 beside 44 while the tutorial arrow shows; a chest on 19
-		string output = Play(Saved(57, 44, "stairs_tuto", "0"), "tap Tile 45", "wait 4", "show", "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 2",
+		string output = Play(Saved(57, 44, "stairs_tuto=0"), "tap Tile 45", "wait 4", "show", "press MainGUI.selectTool HAMMER", "press MainGUI.selectHability 2",
 			"tap Tile 45/EditTile", "wait 2");
 
 		Assert.Contains(Said("destroy_first_time"), output);
@@ -216,7 +209,7 @@ public class ToolsTests
 	[Fact]
 	public void BreakingARockGivesStone()
 	{
-		string output = Play(Saved(56, 37, "PICKAXE_LV", "1"), "press MainGUI.selectTool PICKAXE", "tap Tile 45/EditTile", "wait 2");
+		string output = Play(Saved(56, 37, "PICKAXE_LV=1"), "press MainGUI.selectTool PICKAXE", "tap Tile 45/EditTile", "wait 2");
 
 		Assert.Equal(-1, Cell().rocks[45]);
 		Assert.Equal(2, Count("STONE"));
@@ -244,7 +237,7 @@ public class ToolsTests
 	[Fact]
 	public void CuttingATreeStepByStepGivesWood()
 	{
-		string output = Play(Saved(56, 21, "SAW_LV", "1"), "press MainGUI.selectTool SAW", "tap Tile 13/EditTile", "wait 2", "tap Tile 13/EditTile", "wait 2");
+		string output = Play(Saved(56, 21, "SAW_LV=1"), "press MainGUI.selectTool SAW", "tap Tile 13/EditTile", "wait 2", "tap Tile 13/EditTile", "wait 2");
 
 		Assert.Equal(2, Cell().vegetation[13]);
 		Assert.Equal(4, Count("WOOD"));
@@ -255,7 +248,7 @@ public class ToolsTests
 	public void ACactusGivesNoWood()
 	{
 		// cell 130, in the desert rows: a cactus on 34 beside 35
-		Play(Saved(130, 35, "SAW_LV", "1"), "press MainGUI.selectTool SAW", "tap Tile 34/EditTile", "wait 2");
+		Play(Saved(130, 35, "SAW_LV=1"), "press MainGUI.selectTool SAW", "tap Tile 34/EditTile", "wait 2");
 
 		Assert.Equal(-1, Cell().vegetation[34]);
 		Assert.Equal(0, Count("WOOD"));
@@ -286,7 +279,7 @@ public class ToolsTests
 	[Fact]
 	public void PlantingASeedStartsACrop()
 	{
-		string output = Play(Saved(71, 27, "CARROT_n_inventory", "2"), "press MainGUI.selectTool HOE", "press MainGUI.selectHability 2", "tap Tile 27/EditTile", "wait 2",
+		string output = Play(Saved(71, 27, "CARROT_n_inventory=2"), "press MainGUI.selectTool HOE", "press MainGUI.selectHability 2", "tap Tile 27/EditTile", "wait 2",
 			"press MainGUI.selectHability 1", "show", "press PlantGUI.selectVegetable 1", "tap Tile 27/EditTile", "wait 3");
 
 		Assert.Contains("plant_slots0/plant_cnt0: 2", output);
@@ -309,7 +302,7 @@ public class ToolsTests
 	[Fact]
 	public void ARipeCropIsPickedByWalkingToIt()
 	{
-		string output = Play(Saved(71, 27, "CARROT_n_inventory", "1", "HOE_LV", "1"), "press MainGUI.selectTool HOE", "press MainGUI.selectHability 2", "tap Tile 27/EditTile", "wait 2",
+		string output = Play(Saved(71, 27, "CARROT_n_inventory=1", "HOE_LV=1"), "press MainGUI.selectTool HOE", "press MainGUI.selectHability 2", "tap Tile 27/EditTile", "wait 2",
 			"press MainGUI.selectHability 1", "press PlantGUI.selectVegetable 1", "tap Tile 27/EditTile", "wait 62", "press MainGUI.selectTool EMPTY", "tap Tile 26", "wait 2", "tap Tile 27", "wait 3");
 
 		Assert.Equal(2, Count("CARROT"));
@@ -322,7 +315,7 @@ public class ToolsTests
 	public void AnUnripeCropIsLeftAlone()
 	{
 		// a tomato grows four times as long as a carrot
-		Play(Saved(71, 27, "TOMATO_n_inventory", "1"), "press MainGUI.selectTool HOE", "press MainGUI.selectHability 2", "tap Tile 27/EditTile", "wait 2",
+		Play(Saved(71, 27, "TOMATO_n_inventory=1"), "press MainGUI.selectTool HOE", "press MainGUI.selectHability 2", "tap Tile 27/EditTile", "wait 2",
 			"press MainGUI.selectHability 1", "press PlantGUI.selectVegetable 5", "tap Tile 27/EditTile", "wait 62", "press MainGUI.selectTool EMPTY", "tap Tile 26", "wait 2", "tap Tile 27", "wait 3");
 
 		Assert.Equal((int)Params.Harvest.TOMATO, Cell().harvest[27]);
@@ -348,7 +341,7 @@ public class ToolsTests
 	[Fact]
 	public void AWellOnAnotherLevelCannotBeUsed()
 	{
-		string output = Play(Saved(71, 27, "SOIL_n_inventory", "1"), "press ItemsActivity.setStatusParam THIRST 20", "press MainGUI.selectTool SHOVEL", "press MainGUI.selectHability 1", "tap Tile 27/EditTile", "wait 2",
+		string output = Play(Saved(71, 27, "SOIL_n_inventory=1"), "press ItemsActivity.setStatusParam THIRST 20", "press MainGUI.selectTool SHOVEL", "press MainGUI.selectHability 1", "tap Tile 27/EditTile", "wait 2",
 			"press MainGUI.selectTool EMPTY", "tap Tile 19", "wait 4");
 
 		Assert.DoesNotContain(Said("well_first_time"), output);
@@ -360,7 +353,7 @@ public class ToolsTests
 	[InlineData(6, "CraftGUI/")]                 // a table opens the crafting screen
 	public void ABuiltStructureOpensItsScreen(int structure, string screen)
 	{
-		string output = Play(Saved(56, 35, "CAMPFIRE_enabled", "1", "TABLE_enabled", "1", "WOOD_n_inventory", "3", "STONE_n_inventory", "4"), "press MainGUI.selectTool HAMMER",
+		string output = Play(Saved(56, 35, "CAMPFIRE_enabled=1", "TABLE_enabled=1", "WOOD_n_inventory=3", "STONE_n_inventory=4"), "press MainGUI.selectTool HAMMER",
 			"press MainGUI.selectHability 1", "press StructuresGUI.selectStructure " + structure, "tap Tile 36/EditTile", "wait 2", "press MainGUI.selectTool EMPTY", "tap Tile 36", "wait 1");
 
 		Assert.Contains(screen, output);
