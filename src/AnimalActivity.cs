@@ -50,18 +50,15 @@ public class AnimalActivity : Activity
 	/// </summary>
 	void Awake()
 	{
-		for(int i = 0; i < Params.WORLD_SIZE * Params.WORLD_SIZE; i++)
+		foreach(Animal animal in DataActivity.getIniAnimals())
 		{
-			foreach(Animal animal in DataActivity.getIniAnimals(i))
+			string saved = AppPlayerPrefs.getValue("animal_" + animal.id, AppPlayerPrefs.PARAM_TYPE.STRING);
+			if(saved != string.Empty)
 			{
-				string saved = AppPlayerPrefs.getValue("animal_" + animal.id, AppPlayerPrefs.PARAM_TYPE.STRING);
-				if(saved != string.Empty)
-				{
-					animal.cell = int.Parse(saved.Split('-')[0]);
-					animal.last_block = int.Parse(saved.Split('-')[1]);
-				}
-				animals.Add(animal);
+				animal.cell = int.Parse(saved.Split('-')[0]);
+				animal.last_block = int.Parse(saved.Split('-')[1]);
 			}
+			animals.Add(animal);
 		}
 	}
 

@@ -96,18 +96,14 @@ public class DataActivity : Activity
 	}
 
 	/// <summary>
-	/// The animals the world file places in id_cell at the start. Their ids count the animal lines
-	/// of the whole file, so no two animals share one.
+	/// The animals the world file places at the start, each in its cell. Their ids count the animal
+	/// lines of the file, so no two animals share one.
 	/// </summary>
-	public static List<Animal> getIniAnimals(int id_cell) {
+	public static List<Animal> getIniAnimals() {
 		List<Animal> animals = new List<Animal>();
-		int id = 0;
 		foreach (string[] t in worldLines()) {
 			if (t[0] == "animal") {
-				if (int.Parse(t[1]) == id_cell) {
-					animals.Add(new Animal(id, (Animal.Type)Enum.Parse(typeof(Animal.Type), t[3]), id_cell, int.Parse(t[2])));
-				}
-				id++;
+				animals.Add(new Animal(animals.Count, (Animal.Type)Enum.Parse(typeof(Animal.Type), t[3]), int.Parse(t[1]), int.Parse(t[2])));
 			}
 		}
 		return animals;
