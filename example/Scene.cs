@@ -1,4 +1,4 @@
-// The start, part 1: builds the scene Unity would load (gaps/scene.md 1-5 and 7) before the first frame.
+// The start, part 1: builds the scene Unity would load before the first frame.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,8 +25,8 @@ public static class Scene
 		{ "/Templates/ANK_village", "KobaController" },
 		{ "/Templates/EnemyStatus", "EnemyStatusController" },
 		{ "/Templates/Enemy_drop", "PickableData BoxCollider isTrigger=true" },
-		// the world's pickables (ScenarioManager spawns them; PickableData reads key, quantity and b_herb): which mushroom, herb and
-		// flower each prefab is, is not in the code (mushroom_prefabs: green, blue, yellow, dark forest; plant_prefabs: blue forest and
+		// the world's pickables (ScenarioManager spawns them; PickableData reads key, quantity and b_herb): the mushroom, herb and
+		// flower of each prefab (mushroom_prefabs: green, blue, yellow, dark forest; plant_prefabs: blue forest and
 		// desert, yellow, green, snow and dark forest); herbs need the sickle. Each is small: only a step onto its own tile touches it.
 		{ "/Templates/Feather", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key=FEATHER quantity=1" },
 		{ "/Prefabs/frog", "PickableData BoxCollider isTrigger=true size=0.5,0.5,0.5 key=FROG quantity=1" },
@@ -82,7 +82,7 @@ public static class Scene
 		{ "/Animals", "" },
 		{ "/Enemies", "" },
 
-		{ "/Canvas/{MainGUI,CraftGUI,ActionsGUI,FishingGUI,MapGUI,RunesGUI,MineGUI,MerchantGUI,LevelUpGUI,PantryGUI,DieGUI,SailGUI,InappGUI,QuestDetailGUI,DailyRewardGUI,RateGUI,StructuresGUI,PlantGUI,ShopGUI,InventoryGUI,DescriptionGUI,StatusGUI,ToolsGUI,QuestGUI,CombatGUI}", "{MainGUI,CraftGUI,ActionsGUI,FishingGUI,MapGUI,RunesGUI,MineGUI,MerchantGUI,LevelUpGUI,PantryGUI,DieGUI,SailGUI,InappGUI,QuestDetailGUI,DailyRewardGUI,RateGUI,StructuresGUI,PlantGUI,ShopGUI,InventoryGUI,DescriptionGUI,StatusGUI,ToolsGUI,QuestGUI,CombatGUI}" },
+		{ "/Canvas/{MainGUI,CraftGUI,ActionsGUI,FishingGUI,MapGUI,RunesGUI,MineGUI,MerchantGUI,LevelUpGUI,PantryGUI,DieGUI,SailGUI,InappGUI,QuestDetailGUI,DailyRewardGUI,RateGUI,StructuresGUI,PlantGUI,ShopGUI,InventoryGUI,DescriptionGUI,StatusGUI,QuestGUI,CombatGUI}", "{MainGUI,CraftGUI,ActionsGUI,FishingGUI,MapGUI,RunesGUI,MineGUI,MerchantGUI,LevelUpGUI,PantryGUI,DieGUI,SailGUI,InappGUI,QuestDetailGUI,DailyRewardGUI,RateGUI,StructuresGUI,PlantGUI,ShopGUI,InventoryGUI,DescriptionGUI,StatusGUI,QuestGUI,CombatGUI}" },
 		{ "/Canvas/Screenshot_helpGUI", "ScreenshotHelpGUI" },
 		{ "/Canvas/Notify", "NotifyController" },
 		{ "/Canvas/Fade", "Image" },
@@ -100,6 +100,13 @@ public static class Scene
 		{ "/Canvas/MainGUI/alterateState_slot_ref", "StateSlot" },
 		{ "/Canvas/MainGUI", "states_icons={POISON,ANGEL,LOVE,LUCK,BATTLE}" },
 		{ "/Canvas/MainGUI/action_time_GO/action_time_count", "Text" },
+		// the tool picker opens from the tool icon of the tool bar; its slots and the teleporter's button are inside it
+		{ "/Canvas/MainGUI/tools_group/tool_icon", "Image ToolsGUI tool_slots[10] tool_icons[10] tool_names[10]" },
+		{ "/Canvas/MainGUI/tools_group/tool_icon/tool_slots{0-9}/tool_names{0-9}", "Text" },
+		{ "/Canvas/MainGUI/tools_group/tool_icon/tool_slots{0-9}/tool_icons{0-9}", "Image" },
+		{ "/Canvas/MainGUI/tools_group/tool_icon/teleporter_btn/teleporter_text", "Text" },
+		{ "/Canvas/MainGUI/ad_slot/{ad_text,ad_free}", "Text" },
+		{ "/Canvas/MainGUI/ad_slot/ad_icon", "Image" },
 		{ "/Canvas/MainGUI/spaceship_anim", "Animation clips=Fly" },
 		// the recipe grid (craft_window, hidden at the windmill) and the detail panel hold their own parts
 		{ "/Canvas/CraftGUI", "slots=/Canvas/CraftGUI/craft_window/slot{0-9} source_slots=/Canvas/CraftGUI/Craft_detail_panel/source{0-2}" },
@@ -121,6 +128,7 @@ public static class Scene
 		{ "/Canvas/DescriptionGUI/{health_value_title/health_count,food_value_title/food_count}", "Text" },
 		{ "/Canvas/PantryGUI/tuto/tuto_text", "Text" },
 		{ "/Canvas/RunesGUI/character_icon/complete", "" },
+		{ "/Canvas/RunesGUI/claim_btn/claim_text", "Text" },
 		// a slot's name and counts inside the slot, so that a hidden slot hides them (as the action buttons above)
 		{ "/Canvas/StructuresGUI", "struct_buttons[8] structures_names[8] materials{1,2}=/Canvas/StructuresGUI/struct_buttons{0-7}/materials{1,2}_{0-7}/count" },
 		{ "/Canvas/StructuresGUI/struct_buttons{0-7}/materials{1,2}_{0-7}", "Image" },
@@ -128,6 +136,7 @@ public static class Scene
 		{ "/Canvas/StatusGUI/{next_level/next_level_count,experience/exp_bar}", "" },
 		{ "/Canvas/StatusGUI/tuto/tuto_text", "Text" },
 		{ "/Canvas/ShopGUI/{mun_coins_box/mun_coins,mun_coins_b_box/mun_coins_b}", "" },   // boxes apart from the cart total (coins)
+		{ "/Canvas/ShopGUI/transaction_btn/transaction_btn_text", "Text" },
 		{ "/Canvas/ShopGUI/seller_slot_ref", "ShopSlotItem Button" },
 		{ "/Canvas/ShopGUI/buyer_slot_ref", "ShopSlotItem Button b_buyer_panel=true" },
 		{ "/Canvas/PantryGUI/inventory_slot_ref", "ShopSlotItem Button b_pantry=true" },
@@ -138,14 +147,16 @@ public static class Scene
 		{ "/Canvas/MineGUI/mineSlot_parent/MineSlot_ref", "MineSlot" },
 		{ "/Canvas/MineGUI/mineSlot_parent/MineSlot_ref/icon/content_icon", "" },
 		{ "/Canvas/MapGUI", "village_sprites[3]" },
-		{ "/Canvas/MapGUI/map_slot_ref", "MapSlotController" },
-		{ "/Canvas/MapGUI/map_slot_ref/location_background", "Button" },
+		// the slot template sits in the grid of the map window, on, so that its clones are on
+		{ "/Canvas/MapGUI/map_window/map_parent/map_slot_ref", "MapSlotController" },
+		{ "/Canvas/MapGUI/map_window/map_parent/map_slot_ref/location_background", "Button" },
 		{ "/Canvas/MapGUI/{teleport_msg/teleport_text,tuto/tuto_text,loading_msg/loading_text}", "Text" },
 		{ "/Canvas/InventoryGUI", "filter_btns[4] filter_texts[4]" },
 		{ "/Canvas/InventoryGUI/slot_item_ref", "SlotItem" },
-		{ "/Canvas/QuestGUI/slot_quest_ref", "SlotQuest" },
+		// the quest slot template stays off in the list it is cloned into
+		{ "/Canvas/QuestGUI/quest_content/slot_quest_ref", "SlotQuest active=false" },
 		{ "/Canvas/QuestGUI/tuto/tuto_text", "Text" },   // the tutorial text goes with its panel
-		{ "/Canvas/QuestGUI/slot_quest_ref/item/frame/item_icon", "" },
+		{ "/Canvas/QuestGUI/quest_content/slot_quest_ref/item/frame/item_icon", "" },
 		{ "/Canvas/FishingGUI", "fishes_bait1={FISH1,FISH2} fishes_bait2={FISH3,FISH4}" },
 		{ "/Canvas/FishingGUI/fish_scene/fish", "FishController" },
 		{ "/Canvas/LevelUpGUI", "feature_sprites={STRENGTH,INTELLIGENCE,STAMINA,AGILITY}" },
@@ -163,7 +174,7 @@ public static class Scene
 		+ "LUCK_POTION,ARROW,CAULDRON,COAT,BOTTLE,FABRIC,FISHINGROD,ROPE,THREAD,TENT,BANDAGE,STRAW,SILVER_KEY,GOLD_KEY,FRAGANCE,BATTLE_FEATHER,GOLDEN_FEATHER,GOLD,NECKLACE,RING,SILVER,TIARA,TIE,PAINT,PERIAPT,ICE_STAFF,FLAME,GREEN_LAYER,MAGIC_STAFF,RADAR1,RADAR2,RADAR3,BATTERY,"
 		+ "TELEPORTER,LOVE_LETTER,PEACE_LETTER,COIN,PV,PE,LEVEL,STRENGTH,INTELLIGENCE,STAMINA,AGILITY,LANTERN,TEMPLE,SPACESHIP,ALTAR}";
 
-	// fields left empty on purpose: the code checks them for null (engine.md A.17) or sets them as it runs
+	// fields left empty on purpose: the code checks them for null or sets them as it runs
 	static readonly string[] keep_null = { "Character.dest_point", "BlockController.new_harvest", "BlockController.new_structure", "BlockController.edit_block1", "BlockController.edit_block2", "BlockController.edit_block3", "BlockController.edit_block4", "BlockController.fish_signal", "AnimalController.love_particles" };
 
 	static readonly Assembly game = typeof(MainActivity).Assembly, engine = typeof(GameObject).Assembly;
@@ -198,16 +209,20 @@ public static class Scene
 				root.SetActive(true);
 	}
 
-	// The scene's component of that type (the first found from the roots), or null.
-	public static Component Find(Type t)
+	// The component of that type on the first shown object (from the roots) that passes the test, or on its
+	// nearest parent that has one; null when there is none.
+	public static Component Find(Type t, Func<Transform, bool> test)
 	{
-		Queue<Transform> queue = new Queue<Transform>(roots.Where(r => r.name != "Prefabs" && r.name != "Templates").Select(r => r.transform));
+		Queue<Transform> queue = new Queue<Transform>(roots.Select(r => r.transform));
 		while (queue.Count > 0)
 		{
 			Transform tr = queue.Dequeue();
-			Component c = Get(tr.gameObject, t);
-			if (c != null)
-				return c;
+			if (!tr.gameObject.activeSelf || PlayerLoop.Destroying(tr.gameObject))
+				continue;
+			if (test(tr))
+				for (Transform up = tr; up != null; up = up.parent)
+					if (Get(up.gameObject, t) != null)
+						return Get(up.gameObject, t);
 			foreach (Transform child in tr)
 				queue.Enqueue(child);
 		}

@@ -12,7 +12,7 @@ public abstract class Activity : MonoBehaviour
 
 	protected State _state = State.CLOSED;
 
-	// Nothing assigns this, so the camera of Visor3DActivity may always rotate and zoom.
+	// The activity's state of play; while idle, the camera of Visor3DActivity may rotate and zoom.
 	protected logic condition = logic.idle;
 
 	// The object every activity is put under, made on first use.

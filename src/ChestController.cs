@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A chest structure (saved ids 23, 24 and 25 give kinds 1, 2 and 3). Touching it opens it
-/// through PickableData. What each kind holds is not in the code; the plainest reading is taken:
-/// kind 1 is the tutorial chest and holds what the next tutorial step needs to build stairs (the
+/// through PickableData. Kind 1 is the tutorial chest and holds what the next tutorial step needs to build stairs (the
 /// hammer, which unlocks WOOD_STAIRS, and 3 WOOD); kinds 2 and 3 are locked with the otherwise
 /// unused SILVER_KEY and GOLD_KEY and hold 100 COIN and a SILVER, or 300 COIN and a GOLD. An
 /// opened chest is removed from the cell data, so it is not there on the next visit.

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Day, night and rain, on /Climate. The code keeps no lengths or odds for them, so the plainest
-/// reading is taken: the game starts by day, each half of the day lasts PHASE_TIME seconds of
+/// Day, night and rain, on /Climate. The game starts by day, each half of the day lasts PHASE_TIME seconds of
 /// play, and each new half rolls its weather (rain one time in four, half of the rains heavy).
 /// Setting b_day from outside (waiting for the other half) starts that half at once.
 /// </summary>

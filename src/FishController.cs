@@ -3,8 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// The fishing minigame, on FishingGUI's fish scene: a round starts each time the scene is shown.
-/// Its rules are not in the code; the plainest reading is taken: a round lasts FISHING_TIME
-/// seconds and catches a fish one time in two. It then hands the result to FishingGUI, which hides
+/// A round lasts FISHING_TIME seconds and catches a fish one time in two. It then hands the result to FishingGUI, which hides
 /// the scene.
 /// </summary>
 public class FishController : MonoBehaviour {

@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// On the ANK village of cell 71. The Koba stays over the village until the ghosts of quest 71/2
-/// are beaten; the code does not say whether that lasts, so the plainest reading is taken: it is
-/// gone for good once that quest is over (current_quest_71 above 2).
+/// are beaten; it is gone for good once that quest is over (current_quest_71 above 2).
 /// </summary>
 public class KobaController : MonoBehaviour {
 

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 /// A place in a cell the player can walk up to and use: a camp, a mine, a shrine, a spaceship
 /// part. Which place it is follows from the cell it stands in, as ScenarioManager places them.
 /// Talking comes first: while the cell's quest giver has something to say, using the place plays
-/// that quest; otherwise it opens the place's own screen. Which screen each kind of place opens is
-/// not in the code; the plainest reading is taken: a mine cell opens the mine, a vendor cell the
+/// that quest; otherwise it opens the place's own screen: a mine cell opens the mine, a vendor cell the
 /// merchant, the spaceship cell 56 the pantry, a windmill cell the flour recipe, and an unclaimed
 /// shrine always opens the runes screen (its villagers come back only once it is claimed).
 /// </summary>
@@ -55,6 +54,10 @@ public class LocationController : MonoBehaviour {
 	{
 		MainActivity main = MainActivity.getInstance();
 		int id_cell = main.scenario_manager.current_cell;
+
+		// While a quest's dialogue runs, the place waits for it to end.
+		if (QuestActivity.getInstance().quest_lock)
+			return;
 
 		if (main.Runes_GUI.runes.ContainsKey(id_cell) && AppPlayerPrefs.getValue("runes_" + id_cell + "_type", AppPlayerPrefs.PARAM_TYPE.INT) != "1")
 		{

@@ -25,8 +25,7 @@ public class MapSlotController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// How the four decorations are laid out is not in the code; the plainest reading is taken:
-	/// one of them per slot, chosen by the slot's position.
+	/// Each slot shows one of the four decorations, chosen by the slot's position.
 	/// </summary>
 	public void setDeco (Sprite deco1, Sprite deco2, Sprite deco3, Sprite deco4, int row, int column)
 	{

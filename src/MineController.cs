@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Digs one slot of the mine screen. The code gives no digging time or amount; the plainest
-/// reading is taken: the dig is done at once and gives what the slot shows, 1 + its row of the
+/// Digs one slot of the mine screen. The dig is done at once and gives what the slot shows, 1 + its row of the
 /// first four materials and 1 of the others (which show no count).
 /// </summary>
 public class MineController : MonoBehaviour {

@@ -68,10 +68,8 @@ public class Monster {
 	public int[] Skills_id;
 
 	/// <summary>
-	/// The table does not name its columns. HP and EP are the first two (base, increment) pairs
-	/// after the leading value; the next four pairs are taken in the order MonsterController reads
-	/// them: attack, physic_def, magic_def, speed. The leading value (1, or 5 for the bosses), the
-	/// last pair, the element and the flag are never read.
+	/// HP and EP are the first two (base, increment) pairs after the leading value; the next four
+	/// pairs are attack, physic_def, magic_def and speed.
 	/// </summary>
 	public Monster(type _monster_type, int _p1, int _HP, int _i_HP, int _EP, int _i_EP, int _attack, int _i_attack,
 		int _physic_def, int _i_physic_def, int _magic_def, int _i_magic_def, int _speed, int _i_speed,

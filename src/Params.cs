@@ -87,11 +87,14 @@ public static class Params
 	}
 
 	/// <summary>
-	/// Recomputes the carried-weight limit: the basic one, or the big bag's once it is bought.
+	/// Recomputes the values that follow the stats: the carried-weight limit (the basic one, or the
+	/// big bag's once it is bought) and the character's maximum health and energy.
 	/// </summary>
 	public static void updateExtra(bool b_big_bag)
 	{
 		MAX_INVENTORY_ITEMS = (b_big_bag || MainActivity.getInstance().b_big_bag) ? BIG_BAG_ITEMS : BAG_ITEMS;
+		MainActivity.getInstance().character.calculateMaxPV();
+		MainActivity.getInstance().character.calculateMaxPE();
 	}
 
 	/// <summary>

@@ -2033,8 +2033,8 @@ public class QuestActivity : Activity
     }
     
     /// <summary>
-    /// Plays the opening dialogue and records acceptance. quest_lock stays true until the last
-    /// step, so other code can tell a quest dialogue is running.
+    /// Plays the opening dialogue and records acceptance. quest_lock stays true while the
+    /// dialogue runs, so other code can tell a quest dialogue is running.
     /// </summary>
     private IEnumerator QuestIniPhase(int id_cell, int id_quest)
     {
@@ -2092,6 +2092,8 @@ public class QuestActivity : Activity
         {
             yield return new WaitForEndOfFrame();
         }
+        // The dialogue is over: a quest this one starts next takes the lock on.
+        quest_lock = false;
 
         // SpecialInis runs only after the player has read the whole dialogue, so arrows, spawns
         // and recipes appear after it.
@@ -2132,8 +2134,6 @@ public class QuestActivity : Activity
         {
             MainActivity.getInstance().QuestDetail_GUI.showQuest(quests[id_cell][id_quest],true);
         }
-
-        quest_lock = false;
     }
 
     /// <summary>
@@ -2173,6 +2173,8 @@ public class QuestActivity : Activity
         {
             yield return new WaitForEndOfFrame();
         }
+        // The dialogue is over: a quest this one starts next takes the lock on.
+        quest_lock = false;
         
         /*************SACAS OS OBJETOS DO INVENTARIO******************/
         if (quests[id_cell][id_quest].quest_type == Quest.Type.GIVE_OBJECT)
@@ -2240,8 +2242,6 @@ public class QuestActivity : Activity
         {
             UnityEngine.GameObject.Find("/Scenario").transform.GetChild(1).GetComponent<LocationController>().updateIcons();
         }
-
-        quest_lock = false;
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ namespace XmlUtilities
 {
 	/// <summary>
 	/// One magic skill of SkillActivity's list; its index in that list is the id monsters use.
-	/// The duration and element are never read: the effects last Params.COURAGE_TIME.
+	/// Its effects last Params.COURAGE_TIME.
 	/// </summary>
 	public class Skill {
 

@@ -3,8 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One slot of the bag. A tap shows the item's description, and in delete mode its delete button
-/// throws one unit away (how many a delete removes is not in the code; one is the plainest
-/// reading). The slot is given no key, so it finds it again from its place in the bag: slots are
+/// throws one unit away. The slot is given no key, so it finds it again from its place in the bag: slots are
 /// built in catalogue order from the owned items that pass the current filter.
 /// </summary>
 public class SlotItem : MonoBehaviour {

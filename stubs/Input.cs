@@ -28,7 +28,10 @@ namespace UnityEngine
 		internal static void NextFrame()
 		{
 			if (fingers > 0)
+			{
+				released = false;   // a gesture's fingers are down: no release of a gesture before
 				return;
+			}
 			if (pressed)
 			{
 				pressed = false;

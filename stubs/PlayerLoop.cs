@@ -99,6 +99,15 @@ namespace UnityEngine
 			RunFrame(0.05f);
 		}
 
+		// True when go or one of its parents goes at the end of this frame.
+		public static bool Destroying(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (destroy_queue.Contains(t.gameObject))
+					return true;
+			return false;
+		}
+
 		public static void Pause(bool paused)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())

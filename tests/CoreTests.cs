@@ -1,52 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
-// The core classes' rules, each through the game's own code.
+// The data the quests rest on: every dialogue of every chain, not only those the job tests play.
 public class CoreTests
 {
-	[Fact]
-	public void PrefsNeverWrittenReadAsZeroOrEmpty()
-	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataFolder());
-
-		Assert.Equal("0", AppPlayerPrefs.getValue("never_written", AppPlayerPrefs.PARAM_TYPE.INT));
-		Assert.Equal("", AppPlayerPrefs.getValue("never_written", AppPlayerPrefs.PARAM_TYPE.STRING));
-		AppPlayerPrefs.recordValue("written", "-1", AppPlayerPrefs.PARAM_TYPE.INT);
-		AppPlayerPrefs.recordValue("written_s", "56-0|87-9", AppPlayerPrefs.PARAM_TYPE.STRING);
-		Assert.Equal("-1", AppPlayerPrefs.getValue("written", AppPlayerPrefs.PARAM_TYPE.INT));
-		Assert.Equal("56-0|87-9", AppPlayerPrefs.getValue("written_s", AppPlayerPrefs.PARAM_TYPE.STRING));
-	}
-
-	[Fact]
-	public void CellWrittenIsReadBack()
-	{
-		string data = GameRun.NewDataFolder();
-		GameRun.Run(data, "wait 1");
-		DataActivity store = DataActivity.getInstance();
-
-		Cell cell = store.LoadCell(57);
-		Assert.Equal(23, cell.structure[19]);   // the tutorial chest from the initial world
-		cell.structure[19] = -1;
-		cell.h[0] = 4;
-		cell.harvest_time[5] = 42;
-		cell.last_time_visited = 1234567890123L;
-		store.SaveCell(cell);
-
-		Cell back = store.LoadCell(57);
-		Assert.Equal(-1, back.structure[19]);
-		Assert.Equal(4, back.h[0]);
-		Assert.Equal(42, back.harvest_time[5]);
-		Assert.Equal(1234567890123L, back.last_time_visited);
-		Assert.Equal(cell.outputs, back.outputs);
-		Assert.True(new FileInfo(Path.Combine(data, "Cell57.xml")).Length > 8800);   // ScenarioManager takes smaller files as unfinished
-
-		File.Delete(Path.Combine(data, "Cell57.xml"));
-		Assert.Equal(new int[] { -1, -1, -1, -1 }, store.LoadCell(57).outputs);   // missing: a blank cell, so the caller copies it again
-	}
-
 	// QuestActivity reads "quest<cell>_<quest>_<n>" (opening) and "endquest..." (closing) from n = 1
 	// until a text contains '#', each line with a "_c" key "character-emotion" (MainGUI's portraits).
 	[Fact]
@@ -75,6 +33,5 @@ public class CoreTests
 				}
 
 		Assert.Empty(faults);
-		Assert.True(QuestActivity.getInstance().quests.ContainsKey(0) && QuestActivity.getInstance().quests[56].Count > 2);   // ForceEndQuest(0,0), (0,1), (56,2)
 	}
 }

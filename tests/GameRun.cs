@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // The game keeps its state in statics and one scene: tests run one at a time.
@@ -46,6 +48,50 @@ public static class GameRun
 				AppPlayerPrefs.recordValue(key, value, AppPlayerPrefs.PARAM_TYPE.INT);
 		}
 		return data;
+	}
+
+	// A saved game past the intro and the tutorial locks, standing on that tile of that cell, with these saved values
+	// too. Random is seeded with the cell, so that the cell's monsters and pickables are the same at every run.
+	public static string At(int cell, int node, params string[] prefs)
+	{
+		UnityEngine.Random.InitState(cell);
+		return Saved(new[] { "first_init_scenario=1", "current_cell=" + cell, "current_node=" + node }.Concat(tutorial_done).Concat(prefs).ToArray());
+	}
+
+	// A game after its first run (the world and the first-run goods), with these saved values written on top.
+	public static string Played(params string[] prefs)
+	{
+		string data = NewDataFolder();
+		Run(data, "quit");
+		return Write(data, prefs);
+	}
+
+	// The commands of each part in turn: a command, or an array of them.
+	public static string[] Cmds(params object[] parts)
+	{
+		return parts.SelectMany(p => p is string[] ? (string[])p : new string[] { (string)p }).ToArray();
+	}
+
+	// The player reads n dialogue lines (typed at a letter a frame) to their end, one tap on the box after each.
+	public static string[] Read(int lines)
+	{
+		return Enumerable.Repeat(new[] { "wait 4.5", "show", "press MainGUI.NextMessage" }, lines).SelectMany(c => c).Concat(new[] { "wait 1" }).ToArray();
+	}
+
+	// A dialogue line as `show` prints it.
+	public static string Said(string key, string sheet = "Mun_dialog")
+	{
+		return "Dialog_text: " + Language.Get(key, sheet);
+	}
+
+	public static bool Active(string path)
+	{
+		return GameObject.Find(path) != null;
+	}
+
+	public static T Screen<T>(string name) where T : Component
+	{
+		return GameObject.Find("/Canvas/" + name).GetComponent<T>();
 	}
 
 	public static string Run(string data, params string[] commands)

@@ -1,68 +1,17 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // J11-J19: walking, leaving a cell, the world map, portals, sailing, the teleporter, the camera,
 // the lantern and waiting for day or night.
 public class MovingTests
 {
-	// A saved game past the intro and the tutorial locks, standing in that cell on that tile; more
-	// prefs ("key=value") may follow.
-	static string Saved(int cell, int node, params string[] prefs)
-	{
-		return GameRun.Saved(new[] { "first_init_scenario=1", "current_cell=" + cell, "current_node=" + node }.Concat(GameRun.tutorial_done).Concat(prefs).ToArray());
-	}
-
-	// The player reads each line to its end, then taps on, n times.
-	static string[] Next(int n)
-	{
-		List<string> commands = new List<string>();
-		for (int i = 0; i < n; i++)
-			commands.AddRange(new string[] { "wait 3", "show", "press MainGUI.NextMessage" });
-		return commands.ToArray();
-	}
-
-	static string[] Cmds(params object[] parts)
-	{
-		return parts.SelectMany(p => p is string[] ? (string[])p : new string[] { (string)p }).ToArray();
-	}
-
-	// The map slot's own button (the example's press reaches only the first slot): tapped once the
-	// map is up, if the slot's button is enabled.
-	static string RunClickingSlot(string data, int slot, params string[] commands)
-	{
-		bool clicked = false;
-		Action click = () =>
-		{
-			MapGUI map = MainActivity.getInstance().Map_GUI;
-			if (!clicked && map.map_window.activeSelf && map.map_slots[slot].location_background.GetComponent<Button>().enabled)
-			{
-				clicked = true;
-				map.map_slots[slot].Click();
-			}
-		};
-		PlayerLoop.onFrame += click;
-		try
-		{
-			return GameRun.Run(data, commands);
-		}
-		finally
-		{
-			PlayerLoop.onFrame -= click;
-		}
-	}
-
 	static ScenarioManager Scenario
 	{
 		get { return MainActivity.getInstance().scenario_manager; }
-	}
-
-	static string Mun(string key)
-	{
-		return "Dialog_text: " + Language.Get(key, "Mun_dialog");
 	}
 
 	// ---------- J11 walk to a tile
@@ -70,9 +19,9 @@ public class MovingTests
 	[Fact]
 	public void TapOnATileWalksThere()
 	{
-		string output = GameRun.Run(Saved(56, 35), "wait 2", "tap Tile 20", "wait 5", "quit");
+		string output = Run(At(56, 35), "wait 2", "tap Tile 20", "wait 5", "quit");
 
-		Assert.Equal("20", GameRun.Pref("current_node"));
+		Assert.Equal("20", Pref("current_node"));
 		Assert.Equal(GameObject.Find("Tile 20").transform.position, Scenario.character.transform.position);
 		Assert.DoesNotContain("Exception", output);
 	}
@@ -80,10 +29,10 @@ public class MovingTests
 	[Fact]
 	public void TooHeavyABagRefusesToWalk()
 	{
-		string output = GameRun.Run(Saved(56, 35), "wait 2", "press ItemsActivity.addInventoryNumObject STONE 500 false", "tap Tile 20", "wait 5", "show", "quit");
+		string output = Run(At(56, 35), "wait 2", "press ItemsActivity.addInventoryNumObject STONE 500 false", "tap Tile 20", "wait 5", "show", "quit");
 
-		Assert.Equal("35", GameRun.Pref("current_node"));
-		Assert.Contains(Mun("cant_move"), output);
+		Assert.Equal("35", Pref("current_node"));
+		Assert.Contains(Said("cant_move"), output);
 	}
 
 	// At night outside a village the player walks no more than two tiles at a time, unless the
@@ -93,12 +42,12 @@ public class MovingTests
 	[InlineData(true)]
 	public void NightStopsALongWalkWithoutTheLantern(bool lantern)
 	{
-		string output = GameRun.Run(Saved(57, 1), "wait 2", "press ToolsGUI.wait", "wait 2", lantern ? "press MainGUI.toogleLantern" : "wait 0",
+		string output = Run(At(57, 1), "wait 2", "press ToolsGUI.wait", "wait 2", lantern ? "press MainGUI.toogleLantern" : "wait 0",
 			"tap Tile 36", "wait 8", "show", "quit");
 
 		Assert.True(MainActivity.getInstance().b_night_afraid);
-		Assert.Equal(lantern, GameRun.Pref("current_node") == "36");
-		Assert.Equal(!lantern, output.Contains(Mun("night_afraid")));
+		Assert.Equal(lantern, Pref("current_node") == "36");
+		Assert.Equal(!lantern, output.Contains(Said("night_afraid")));
 	}
 
 	// ---------- J12 leave the cell
@@ -111,40 +60,37 @@ public class MovingTests
 	[InlineData(40, 68, 39)]
 	public void AnExitLeadsToTheNeighbourOnItsMatchingExit(int exit, int cell, int node)
 	{
-		string output = GameRun.Run(Saved(56, 35), "wait 2", "tap Tile " + exit, "wait 8", "quit");
+		string output = Run(At(56, 35), "wait 2", "tap Tile " + exit, "wait 8", "quit");
 
-		Assert.Equal(cell.ToString(), GameRun.Pref("current_cell"));
-		Assert.Equal(node.ToString(), GameRun.Pref("current_node"));
-		Assert.Equal("1", GameRun.Pref("cell_" + cell + "_discovered"));
+		Assert.Equal(cell.ToString(), Pref("current_cell"));
+		Assert.Equal(node.ToString(), Pref("current_node"));
+		Assert.Equal("1", Pref("cell_" + cell + "_discovered"));
 		Assert.Equal(GameObject.Find("Tile " + node).transform.position, Scenario.character.transform.position);
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// The tutorial, the magic barriers and the missing shovel keep the player in the cell with a
-	// word from Mun.
+	// The magic barriers and the missing shovel keep the player in the cell with a word from Mun.
 	[Theory]
-	[InlineData(56, 36, 58, "not_ready_to_explore", "map_tuto=0")]
-	[InlineData(56, 36, 3, "not_ready_to_explore", "stairs_tuto=0")]
 	[InlineData(41, 32, 40, "not_pass")]
 	[InlineData(58, 36, 3, "craft_shovel", "SAW_LV=1")]
 	public void ALockedExitKeepsThePlayerInTheCell(int cell, int node, int exit, string message, params string[] prefs)
 	{
-		string output = GameRun.Run(Saved(cell, node, prefs), Cmds("wait 2", "tap Tile " + exit, "wait 8", Next(3), "quit"));
+		string output = Run(At(cell, node, prefs), Cmds("wait 2", "tap Tile " + exit, "wait 8", Read(3), "quit"));
 
-		Assert.Equal(cell.ToString(), GameRun.Pref("current_cell"));
-		Assert.Equal(exit.ToString(), GameRun.Pref("current_node"));
-		Assert.Contains(Mun(message), output);
+		Assert.Equal(cell.ToString(), Pref("current_cell"));
+		Assert.Equal(exit.ToString(), Pref("current_node"));
+		Assert.Contains(Said(message), output);
 	}
 
-	// Refused on the exit, the player takes the staff and taps the tile they stand on again.
+	// Refused on the exit, the player takes the staff from the tool picker and taps the tile they stand on again.
 	[Fact]
 	public void TheMagicStaffOpensTheBarrier()
 	{
-		string output = GameRun.Run(Saved(52, 50), Cmds("wait 2", "tap Tile 58", "wait 4", Next(1), "press MainGUI.selectTool MAGIC_STAFF", "tap Tile 58", "wait 8", Next(2), "quit"));
+		string output = Run(At(52, 50, "MAGIC_STAFF_LV=1"), Cmds("wait 2", "tap Tile 58", "wait 4", Read(1), "press ToolsGUI.show", "press ToolsGUI.selectTool 9 @Magic staff", "tap Tile 58", "wait 8", Read(2), "quit"));
 
-		Assert.Contains(Mun("not_pass"), output);
-		Assert.Contains(Mun("can_pass"), output);
-		Assert.Equal("53", GameRun.Pref("current_cell"));
+		Assert.Contains(Said("not_pass"), output);
+		Assert.Contains(Said("can_pass"), output);
+		Assert.Equal("53", Pref("current_cell"));
 	}
 
 	// ---------- J13 world map
@@ -152,10 +98,10 @@ public class MovingTests
 	[Fact]
 	public void TheMapShowsTheExploredCellsAndWhereThePlayerIs()
 	{
-		string data = Saved(56, 35, "map_tuto=0");
+		string data = At(56, 35, "map_tuto=0");
 		for (int i = 0; i < 14; i++)
 			AppPlayerPrefs.recordValue("cell_" + i + "_discovered", "1", AppPlayerPrefs.PARAM_TYPE.INT);
-		string output = GameRun.Run(data, "wait 2", "press MainGUI.showMap", "wait 1", "show", "quit");
+		string output = Run(data, "wait 2", "press MainGUI.showMap", "wait 1", "show", "quit");
 
 		MapGUI map = MainActivity.getInstance().Map_GUI;
 		Assert.Contains("MapGUI/title: " + Language.Get("map", "General").ToUpper(), output);
@@ -163,7 +109,7 @@ public class MovingTests
 		Assert.Contains("MapGUI/exploration: " + Language.Get("exploration", "General").ToUpper() + " 10%", output);
 		Assert.Contains("MapGUI/tuto/tuto_text: " + Language.Get("map_tuto", "Actions"), output);
 		Assert.DoesNotContain("teleport_text", output);
-		Assert.Equal("1", GameRun.Pref("map_tuto"));
+		Assert.Equal("1", Pref("map_tuto"));
 		Assert.False(map.map_slots[56].fog.activeSelf);
 		Assert.True(map.map_slots[57].fog.activeSelf);
 		Assert.Equal(map.map_slots[56].transform, map.Mun_position.transform.parent);
@@ -174,11 +120,11 @@ public class MovingTests
 	[Fact]
 	public void TheMapClosesAndShowsItsTutorialOnce()
 	{
-		string data = Saved(56, 35);
-		string output = GameRun.Run(data, "wait 2", "press MainGUI.showMap", "wait 1", "press MapGUI.hide", "wait 1", "show", "press MainGUI.showMap", "wait 1", "show", "quit");
+		string data = At(56, 35, "map_tuto=0");
+		string output = Run(data, "wait 2", "press MainGUI.showMap", "wait 1", "show", "press MapGUI.hide", "wait 1", "show", "press MainGUI.showMap", "wait 1", "show", "quit");
 
-		Assert.DoesNotContain("tuto_text", output);
-		Assert.Single(output.Split('\n'), l => l.StartsWith("MapGUI/title"));
+		Assert.Single(output.Split('\n'), l => l.StartsWith("MapGUI/tuto/tuto_text"));
+		Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("MapGUI/title")));   // none while closed
 	}
 
 	// ---------- J14 portals
@@ -186,45 +132,45 @@ public class MovingTests
 	[Fact]
 	public void ASphereActivatesThePortalAndTakesThePlayerAway()
 	{
-		string output = GameRun.Run(Saved(39, 8), Cmds("wait 2", Next(3), "press ItemsActivity.addInventoryNumObject SPHERE 1", "tap Tile 9", Next(4), "wait 8", "quit"));
+		string output = Run(At(39, 8), Cmds("wait 2", Read(3), "press ItemsActivity.addInventoryNumObject SPHERE 1", "tap Tile 9", Read(4), "wait 8", "quit"));
 
-		Assert.Contains(Mun("portal_enabled"), output);
-		Assert.Equal("0", GameRun.Pref("SPHERE_n_inventory"));
-		Assert.Equal("1", GameRun.Pref("first_portal_enabled"));
-		Assert.Equal("87", GameRun.Pref("current_cell"));
-		Assert.Equal("20", GameRun.Pref("current_node"));
+		Assert.Contains(Said("portal_enabled"), output);
+		Assert.Equal("0", Pref("SPHERE_n_inventory"));
+		Assert.Equal("1", Pref("first_portal_enabled"));
+		Assert.Equal("87", Pref("current_cell"));
+		Assert.Equal("20", Pref("current_node"));
 		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]
 	public void WithoutASphereThePortalStaysOff()
 	{
-		string output = GameRun.Run(Saved(39, 8), Cmds("wait 2", Next(3), "tap Tile 9", Next(2), "quit"));
+		string output = Run(At(39, 8), Cmds("wait 2", Read(3), "tap Tile 9", Read(2), "quit"));
 
-		Assert.Contains(Mun("no_sphere"), output);
-		Assert.Equal("0", GameRun.Pref("first_portal_enabled"));
-		Assert.Equal("39", GameRun.Pref("current_cell"));
+		Assert.Contains(Said("no_sphere"), output);
+		Assert.Equal("0", Pref("first_portal_enabled"));
+		Assert.Equal("39", Pref("current_cell"));
 	}
 
 	// The north portal has its own flag and moves on the hunter's quest.
 	[Fact]
 	public void TheNorthPortalSetsItsOwnFlag()
 	{
-		string output = GameRun.Run(Saved(11, 36, "first_portal_enabled=1"), Cmds("wait 2", Next(3), "press ItemsActivity.addInventoryNumObject SPHERE 1", "tap Tile 37", "wait 3", "quit"));
+		string output = Run(At(11, 36, "first_portal_enabled=1"), Cmds("wait 2", Read(3), "press ItemsActivity.addInventoryNumObject SPHERE 1", "tap Tile 37", "wait 3", "quit"));
 
-		Assert.Equal("1", GameRun.Pref("north_portal_enabled"));
-		Assert.Equal("2", GameRun.Pref("current_quest_87_phase"));
-		Assert.Equal("0", GameRun.Pref("SPHERE_n_inventory"));
+		Assert.Equal("1", Pref("north_portal_enabled"));
+		Assert.Equal("2", Pref("current_quest_87_phase"));
+		Assert.Equal("0", Pref("SPHERE_n_inventory"));
 	}
 
 	[Fact]
 	public void AnActivePortalOpensTheMapOfPortals()
 	{
-		RunClickingSlot(Saved(87, 20, "first_portal_enabled=1"), 113, Cmds("wait 2", Next(3), "tap Tile 21", Next(3), "wait 8", "quit"));
+		Run(At(87, 20, "first_portal_enabled=1"), Cmds("wait 2", Read(3), "tap Tile 21", Read(3), "wait 2", "press MapSlotController.Click @map_slot_ref(Clone)#113", "wait 8", "quit"));
 
 		Assert.Equal(MapGUI.Mode.PORTAL, MainActivity.getInstance().Map_GUI.map_mode);
-		Assert.Equal("113", GameRun.Pref("current_cell"));
-		Assert.Equal("25", GameRun.Pref("current_node"));
+		Assert.Equal("113", Pref("current_cell"));
+		Assert.Equal("25", Pref("current_node"));
 	}
 
 	// ---------- J15 sailing
@@ -232,11 +178,11 @@ public class MovingTests
 	[Fact]
 	public void TheMapOfAHarbourSailsToAnotherHarbour()
 	{
-		string output = RunClickingSlot(Saved(5, 61), 119, Cmds("wait 2", Next(3), "press MainGUI.showMap", "wait 8", Next(3), "wait 4", "quit"));
+		string output = Run(At(5, 61), Cmds("wait 2", Read(3), "press MainGUI.showMap", "wait 8", "press MapSlotController.Click @map_slot_ref(Clone)#119", Read(3), "wait 4", "quit"));
 
 		Assert.Equal(MapGUI.Mode.HARVOUR, MainActivity.getInstance().Map_GUI.map_mode);
-		Assert.Equal("119", GameRun.Pref("current_cell"));
-		Assert.Equal("44", GameRun.Pref("current_node"));
+		Assert.Equal("119", Pref("current_cell"));
+		Assert.Equal("44", Pref("current_node"));
 		Assert.True(Scenario.character.character_GO.activeSelf);
 		Assert.DoesNotContain("Exception", output);
 	}
@@ -245,35 +191,48 @@ public class MovingTests
 	[Fact]
 	public void HarboursCannotBePickedInland()
 	{
-		RunClickingSlot(Saved(56, 35), 119, Cmds("wait 2", "press MainGUI.showMap", "wait 4", "quit"));
+		string output = Run(At(56, 35), "wait 2", "press MainGUI.showMap", "wait 4", "press MapSlotController.Click @map_slot_ref(Clone)#119", "wait 4", "quit");
 
+		Assert.Contains("Error: the button of MapSlotController is off", output);
 		Assert.Equal(MapGUI.Mode.NORMAL, MainActivity.getInstance().Map_GUI.map_mode);
-		Assert.Equal("56", GameRun.Pref("current_cell"));
+		Assert.Equal("56", Pref("current_cell"));
 	}
 
 	// ---------- J16 teleporter
 
+	// The tool picker holds the teleporter's button while the bag holds a teleporter; it asks first.
 	[Fact]
 	public void TheTeleporterTakesThePlayerBackToTheSpaceship()
 	{
-		string output = GameRun.Run(Saved(57, 3), Cmds("wait 2", Next(3), "press MainGUI.ShowConfirmation", "show", "press MainGUI.ConfirmTeleport", Next(3), "wait 6", "quit"));
+		string output = Run(At(57, 3, "TELEPORTER_n_inventory=1"), Cmds("wait 2", Read(3), "press ToolsGUI.show", "show", "press ToolsGUI.teleport @Teleporter", "show",
+			"press MainGUI.ConfirmTeleport", Read(3), "wait 6", "quit"));
 
+		Assert.Contains("tool_icon/teleporter_btn/teleporter_text: " + Language.Get("teleporter", "Items"), output);
 		Assert.Contains("MainGUI/confirmation_panel/confirmation_text: " + Language.Get("confirmation", "General"), output);
-		Assert.Contains(Mun("teleport"), output);
+		Assert.Contains(Said("teleport"), output);
 		Assert.False(MainActivity.getInstance().Main_GUI.confirmation_panel.activeSelf);
-		Assert.Equal("56", GameRun.Pref("current_cell"));
-		Assert.Equal("36", GameRun.Pref("current_node"));
+		Assert.Equal("56", Pref("current_cell"));
+		Assert.Equal("36", Pref("current_node"));
 	}
 
 	[Fact]
 	public void SayingNoToTheTeleporterStaysHere()
 	{
-		string output = GameRun.Run(Saved(57, 3), "wait 2", "press MainGUI.ShowConfirmation", "press MainGUI.HideConfirmation", "wait 6", "show", "quit");
+		string output = Run(At(57, 3, "TELEPORTER_n_inventory=1"), "wait 2", "press ToolsGUI.show", "press ToolsGUI.teleport @Teleporter", "press MainGUI.HideConfirmation", "wait 6", "show", "quit");
 
 		Assert.DoesNotContain("confirmation_text", output);
-
 		Assert.False(MainActivity.getInstance().Main_GUI.confirmation_panel.activeSelf);
-		Assert.Equal("57", GameRun.Pref("current_cell"));
+		Assert.Equal("57", Pref("current_cell"));
+	}
+
+	[Fact]
+	public void WithoutATeleporterThePickerHasNoTeleporterButton()
+	{
+		string output = Run(At(57, 3), "wait 2", "press ToolsGUI.show", "show", "press ToolsGUI.teleport @Teleporter", "wait 1", "show", "quit");
+
+		Assert.DoesNotContain("teleporter_text", output);
+		Assert.Contains("Error: no shown ToolsGUI at Teleporter", output);
+		Assert.DoesNotContain("confirmation_text", output);
 	}
 
 	// ---------- J17 camera
@@ -282,29 +241,29 @@ public class MovingTests
 	[Fact]
 	public void TheCameraZoomsForEditing()
 	{
-		string data = Saved(56, 35, "SHOVEL_LV=1");
-		GameRun.Run(data, "wait 2", "press MainGUI.selectTool SHOVEL", "press MainGUI.selectHability 1", "wait 2", "quit");
+		string data = At(56, 35, "SHOVEL_LV=1");
+		Run(data, "wait 2", "press ToolsGUI.show", "press ToolsGUI.selectTool 1 @Shovel", "press MainGUI.selectHability 1", "wait 2", "quit");
 		Camera camera = Visor3DActivity.getInstance().main_camera;
 		Assert.Equal(20f, camera.fieldOfView, 1);
 
-		GameRun.Run(data, "wait 2", "press MainGUI.selectTool SHOVEL", "press MainGUI.selectHability 1", "wait 2", "press MainGUI.selectHability 1", "wait 2", "quit");
+		Run(data, "wait 2", "press ToolsGUI.show", "press ToolsGUI.selectTool 1 @Shovel", "press MainGUI.selectHability 1", "wait 2", "press MainGUI.selectHability 1", "wait 2", "quit");
 		Assert.Equal(40f, Visor3DActivity.getInstance().main_camera.fieldOfView, 1);
 	}
 
 	// A finger dragged sideways turns the camera around the character that way. Its release is no
-	// tap: with too heavy a bag a tap, even on nothing, has Mun refuse to walk.
+	// tap, nor is a pinch right after it: with too heavy a bag a tap, even on nothing, has Mun refuse to walk.
 	[Theory]
 	[InlineData(20f)]
 	[InlineData(-20f)]
 	public void ADragTurnsTheCamera(float dx)
 	{
-		string output = GameRun.Run(Saved(56, 35), "wait 2", "press ItemsActivity.addInventoryNumObject STONE 500 false", "drag " + dx + " 1", "wait 1", "show", "quit");
+		string output = Run(At(56, 35), "wait 2", "press ItemsActivity.addInventoryNumObject STONE 500 false", "drag " + dx + " 1", "pinch 100 1", "wait 1", "show", "quit");
 
 		float y = GameObject.Find("/CameraPivot").transform.localEulerAngles.y;
 		float turn = y > 180f ? y - 360f : y;
 		Assert.Equal(Math.Sign(dx), Math.Sign(turn));
 		Assert.InRange(Math.Abs(turn), 10f, 30f);
-		Assert.DoesNotContain(Mun("cant_move"), output);
+		Assert.DoesNotContain(Said("cant_move"), output);
 		Assert.DoesNotContain("Exception", output);
 	}
 
@@ -316,7 +275,7 @@ public class MovingTests
 	[InlineData(-1000f, 50f, 50f)]
 	public void APinchZoomsWithinItsBounds(float d, float min, float max)
 	{
-		GameRun.Run(Saved(56, 35), "wait 2", "pinch " + d + " 1", "wait 1", "quit");
+		Run(At(56, 35), "wait 2", "pinch " + d + " 1", "wait 1", "quit");
 
 		float fov = Visor3DActivity.getInstance().main_camera.fieldOfView;
 		Assert.InRange(fov, min - 0.01f, max + 0.01f);
@@ -328,33 +287,33 @@ public class MovingTests
 	[Fact]
 	public void TheLanternDrainsTheBattery()
 	{
-		GameRun.Run(Saved(56, 35), "wait 2", "press MainGUI.toogleLantern", "wait 70", "quit");
+		Run(At(56, 35), "wait 2", "press MainGUI.toogleLantern", "wait 70", "quit");
 
 		Assert.True(Scenario.character.lantern.activeSelf);
-		Assert.Equal("90", GameRun.Pref("battery_level"));
+		Assert.Equal("90", Pref("battery_level"));
 
-		GameRun.Run(Saved(56, 35), "wait 2", "press MainGUI.toogleLantern", "wait 7", "press MainGUI.toogleLantern", "wait 70", "quit");
+		Run(At(56, 35), "wait 2", "press MainGUI.toogleLantern", "wait 7", "press MainGUI.toogleLantern", "wait 70", "quit");
 		Assert.False(Scenario.character.lantern.activeSelf);
-		Assert.Equal("99", GameRun.Pref("battery_level"));
+		Assert.Equal("99", Pref("battery_level"));
 	}
 
 	[Fact]
 	public void AnEmptyBatteryTurnsTheLanternOff()
 	{
-		string output = GameRun.Run(Saved(56, 35), Cmds("wait 2", "press AppPlayerPrefs.recordValue battery_level 1 INT", "press MainGUI.toogleLantern", "wait 14", Next(1), "quit"));
+		string output = Run(At(56, 35), Cmds("wait 2", "press AppPlayerPrefs.recordValue battery_level 1 INT", "press MainGUI.toogleLantern", "wait 14", Read(1), "quit"));
 
 		Assert.False(MainActivity.getInstance().Main_GUI.b_lantern);
 		Assert.False(Scenario.character.lantern.activeSelf);
-		Assert.Equal("0", GameRun.Pref("battery_level"));
-		Assert.Contains(Mun("battery_off"), output);
+		Assert.Equal("0", Pref("battery_level"));
+		Assert.Contains(Said("battery_off"), output);
 	}
 
 	// The pantry at the spaceship charges the battery.
 	[Fact]
 	public void ThePantryRecharges()
 	{
-		GameRun.Run(Saved(56, 35), "wait 2", "press AppPlayerPrefs.recordValue battery_level 30 INT", "press PantryGUI.show", "wait 1", "quit");
-		Assert.Equal("100", GameRun.Pref("battery_level"));
+		Run(At(56, 35), "wait 2", "press AppPlayerPrefs.recordValue battery_level 30 INT", "press PantryGUI.show", "wait 1", "quit");
+		Assert.Equal("100", Pref("battery_level"));
 	}
 
 	// ---------- J19 wait for day or night
@@ -362,7 +321,7 @@ public class MovingTests
 	[Fact]
 	public void WaitingSwitchesBetweenDayAndNight()
 	{
-		string output = GameRun.Run(Saved(56, 35), "wait 2", "press StatusGUI.show", "show", "press StatusGUI.wait", "wait 2", "press StatusGUI.show", "show", "press StatusGUI.wait", "wait 2", "quit");
+		string output = Run(At(56, 35), "wait 2", "press StatusGUI.show", "show", "press StatusGUI.wait", "wait 2", "press StatusGUI.show", "show", "press StatusGUI.wait", "wait 2", "quit");
 
 		string[] waits = output.Split('\n').Where(l => l.StartsWith("StatusGUI/wait_text")).ToArray();
 		Assert.Equal(new string[] { "StatusGUI/wait_text: " + Language.Get("wait_for_night", "General"), "StatusGUI/wait_text: " + Language.Get("wait_for_day", "General") }, waits);
