@@ -150,7 +150,7 @@ public static class Program
 		return path == where || path.EndsWith("/" + where) || t.GetComponent<Text>() != null && t.GetComponent<Text>().text == where;
 	}
 
-	// An object's path as `show` prints it (from under /Canvas).
+	// An object's path as `show` prints it: from under its root (/Canvas for the screens).
 	static string Path(Transform t)
 	{
 		return t.parent == null ? "" : t.parent.parent == null ? Name(t) : Path(t.parent) + "/" + Name(t);

@@ -38,7 +38,7 @@ public static class Scene
 		{ "/Templates/{Monster.type}/anim", "Animation clips=Idle*,Walk*,Attack,Hability,Hit,Die" },
 		{ "/Templates/{Monster.type}/collider", "BoxCollider" },
 		{ "/Templates/{Monster.type}/monster_data_controller", "EnemyDataController" },
-		// what each monster leaves (its prefab's list; the code names none): a part of it, after its name; bosses give their own rewards
+		// what each monster leaves (its prefab's list): a part of it, after its name; bosses give their own rewards
 		{ "/Templates/{CATBAT,DEMON}", "key_drop_items=BLOOD" },
 		{ "/Templates/{THE_EYE,AMPH_EYE}", "key_drop_items=EYE" },
 		{ "/Templates/RATON", "key_drop_items={TAIL,CHEESE}" },
