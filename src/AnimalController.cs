@@ -244,7 +244,7 @@ public class AnimalController : MonoBehaviour
                 Obj_.transform.SetParent(transform);
 
                 Obj_.transform.localPosition =  new Vector3(0, 0.1f, 0);
-                Obj_.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                Obj_.transform.localRotation = Quaternion.identity;
 
                 Obj_.transform.SetParent(transform.parent);
 

@@ -169,6 +169,8 @@ public class BlockController : MonoBehaviour
 		new_harvest.transform.localPosition = Vector3.zero;
 		new_harvest.name = "Harvest";		
 
+		// A crop planted where another grew ends the old crop's count.
+		StopAllCoroutines ();
 		StartCoroutine (HarvestWait (ini_time));
 	}
 
@@ -179,7 +181,9 @@ public class BlockController : MonoBehaviour
 	/// </summary>
 	public void enableStructure (int id_structure)
 	{
-		if (id_structure < 5) {
+		if (id_structure < 1) {
+			return;
+		} else if (id_structure < 5) {
 			enableStructure (Params.Structure.WOOD_STAIRS, id_structure);
 			current_structure = Params.Structure.WOOD_STAIRS;
 		} else if (id_structure < 9) {
@@ -329,8 +333,8 @@ public class BlockController : MonoBehaviour
 		}
 
 		// The structure grows from zero back to its prefab scale over 0.6 seconds. The original
-		// scale is read before it is zeroed.
-		if (b_animation && new_structure != null) {
+		// scale is read before it is zeroed. Fences spawn no prefab, so nothing grows for them.
+		if (b_animation && new_structure != null && id_struct < 10000) {
 			Vector3 small_scale = new_structure.transform.localScale;
 			new_structure.transform.localScale = new Vector3 (0, 0, 0);
 			LeanTween.scale (new_structure, new Vector3 (small_scale.x, small_scale.y, small_scale.z), 0.6f).setEase (LeanTweenType.easeSpring);

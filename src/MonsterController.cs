@@ -163,13 +163,11 @@ public class MonsterController : MonoBehaviour {
 			}
 		}
 		
-		// Level 25 exactly matches neither branch and keeps whatever texture the material already
-		// has.
 		if (level >= 15 && level < 25) {
 			if (level_textures.Length > 1) {
 				mat.mainTexture = level_textures[1];
 			}
-		} else if (level > 25) {
+		} else if (level >= 25) {
 			if (level_textures.Length > 2) {
 				mat.mainTexture = level_textures[2];
 			} else if (level_textures.Length > 1) {
@@ -324,6 +322,7 @@ public class MonsterController : MonoBehaviour {
                 if (Physics.Raycast(ray, out hit, 1.5f)) {
                     if (hit.collider.transform.parent != null && hit.collider.transform.parent.GetComponent<MonsterController>()) {
                     	ChangeActionTo(MonsterController.action.WAITING);
+                    	return;
                     }
                 }
 
@@ -449,10 +448,12 @@ public class MonsterController : MonoBehaviour {
 							StartCoroutine(EndAttack());
 						}
 					} else {
-						// Not enough energy: falls back to a plain attack. This starts a new
-						// WaitForAttackSkill, which is skipped because b_action_waiting is still
-						// true, so the attack itself never happens here.
+						// Not enough energy: falls back to a plain attack. The turn's lock is
+						// handed to the new WaitForAttackSkill, which attacks at once.
+						combat_manager.locked_action = false;
+						b_action_waiting = false;
 						ChangeActionTo(action.ATTACK);
+						yield break;
 					}
 				}
 			}
@@ -771,7 +772,7 @@ public class MonsterController : MonoBehaviour {
 			GameObject new_drop_object = Instantiate(TemplatesActivity.getInstance().getTemplateGObyName("Enemy_drop")) as GameObject;
 			new_drop_object.transform.parent = transform;
 			new_drop_object.transform.localPosition = new Vector3(0f, 0.1f, 0f);
-			new_drop_object.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+			new_drop_object.transform.localRotation = Quaternion.identity;
 			// Reparented to the group so the drop survives Destroy(this.gameObject).
 			new_drop_object.transform.SetParent(transform.parent);
 			new_drop_object.GetComponent<PickableData>().key = key_drop_items[Random.Range(0, key_drop_items.Length)];

@@ -974,6 +974,11 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				for (int j = 0; j < 10 && node_temp == null; j++) {
 					node_temp = getValidNode();
 				}
+				// With no free node found the animal stays out of this visit.
+				if (node_temp == null) {
+					Destroy(new_animal_GO);
+					continue;
+				}
 				temp_id = node_temp.idx;
 			}
 			animals[i].last_block = temp_id;
@@ -1653,7 +1658,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				edit_id_nodes.Add(selectedNode.idx);
 			}
 		}
-		if ((selectedNode.idx + 1) < (Params.CELL_SIZE*Params.CELL_SIZE) && cell.h[selectedNode.idx+1] != -1 && Mathf.Abs(cell.h[selectedNode.idx+1]- current_height) < 2 ) {
+		if ((selectedNode.idx + 1) < (Params.CELL_SIZE*Params.CELL_SIZE) && (selectedNode.idx + 1) % Params.CELL_SIZE != 0 && cell.h[selectedNode.idx+1] != -1 && Mathf.Abs(cell.h[selectedNode.idx+1]- current_height) < 2 ) {
 			if (!b_up && cell.h[selectedNode.idx+1] > 0) {
 				if (b_up && current_height >= cell.h[selectedNode.idx+1]) {
 					if (checkNodeStructures(selectedNode.idx+1) && !cell.isWaterBlock(selectedNode.idx+1)) { 
@@ -1680,7 +1685,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				}
 			}
 		}
-		if ((selectedNode.idx - 1) >= 0 && cell.h[selectedNode.idx-1] != -1 && Mathf.Abs(cell.h[selectedNode.idx-1]- current_height) < 2) {
+		if ((selectedNode.idx - 1) >= 0 && (selectedNode.idx) % Params.CELL_SIZE != 0 && cell.h[selectedNode.idx-1] != -1 && Mathf.Abs(cell.h[selectedNode.idx-1]- current_height) < 2) {
 			if (!b_up && cell.h[selectedNode.idx-1] > 0) {
 				if (b_up && current_height >= cell.h[selectedNode.idx-1]) {
 					if (checkNodeStructures(selectedNode.idx-1) && !cell.isWaterBlock(selectedNode.idx-1)) { 
@@ -1875,7 +1880,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				return true;
 			}
 		}
-		if ((id_node+Params.CELL_SIZE) < (Params.CELL_SIZE*Params.CELL_SIZE) && (id_node+Params.CELL_SIZE) % Params.CELL_SIZE != 0 && cell.h[id_node] == 0 && cell.h[id_node+Params.CELL_SIZE] == -1) {
+		if ((id_node+Params.CELL_SIZE) < (Params.CELL_SIZE*Params.CELL_SIZE) && cell.h[id_node] == 0 && cell.h[id_node+Params.CELL_SIZE] == -1) {
 			return true;
 		}
 		if ((id_node-Params.CELL_SIZE) >= 0 ) {
@@ -1883,7 +1888,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				return true;
 			}
 		}
-		if ((id_node-Params.CELL_SIZE) >= 0 && (id_node) % Params.CELL_SIZE != 0 && cell.h[id_node] == 0 && cell.h[id_node-Params.CELL_SIZE] == -1) {
+		if ((id_node-Params.CELL_SIZE) >= 0 && cell.h[id_node] == 0 && cell.h[id_node-Params.CELL_SIZE] == -1) {
 			return true;
 		}
 		return false;
@@ -1973,26 +1978,26 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		if (cell.structure[id_node] != -1) {
 			return false;
 		}
-		if (id_node+1 < (Params.CELL_SIZE*Params.CELL_SIZE) && cell.structure[id_node+1] != -1) {
+		if (id_node+1 < (Params.CELL_SIZE*Params.CELL_SIZE) && (id_node+1) % Params.CELL_SIZE != 0 && cell.structure[id_node+1] != -1) {
 			// A tile cannot be dug if it or a neighbour holds a bridge in line with it, or if a
 			// neighbour's stair link (data 0) leads to it. Changing its height would break that
 			// crossing.
-			if (cell.structure[id_node+1] == 9 || cell.structure[id_node+1] == 10 || (grid[id_node].GetLinkData(id_node+1) != null && grid[id_node].GetLinkData(id_node+1).data == 0)) {
+			if (cell.structure[id_node+1] == 9 || cell.structure[id_node+1] == 10 || cell.structure[id_node+1] == 13 || cell.structure[id_node+1] == 14 || (grid[id_node].GetLinkData(id_node+1) != null && grid[id_node].GetLinkData(id_node+1).data == 0)) {
 				return false;
 			} 
 		}
-		if (id_node-1 >= 0 && cell.structure[id_node-1] != -1) {
-			if (cell.structure[id_node-1] == 9 || cell.structure[id_node-1] == 10 || (grid[id_node].GetLinkData(id_node-1) != null && grid[id_node].GetLinkData(id_node-1).data == 0)) {
+		if (id_node-1 >= 0 && id_node % Params.CELL_SIZE != 0 && cell.structure[id_node-1] != -1) {
+			if (cell.structure[id_node-1] == 9 || cell.structure[id_node-1] == 10 || cell.structure[id_node-1] == 13 || cell.structure[id_node-1] == 14 || (grid[id_node].GetLinkData(id_node-1) != null && grid[id_node].GetLinkData(id_node-1).data == 0)) {
 				return false;
 			} 
 		}
 		if (id_node+Params.CELL_SIZE < (Params.CELL_SIZE*Params.CELL_SIZE) && cell.structure[id_node+Params.CELL_SIZE] != -1) {
-			if (cell.structure[id_node+Params.CELL_SIZE] == 11 || cell.structure[id_node+Params.CELL_SIZE] == 12 || (grid[id_node].GetLinkData(id_node+Params.CELL_SIZE) != null && grid[id_node].GetLinkData(id_node+Params.CELL_SIZE).data == 0)) {
+			if (cell.structure[id_node+Params.CELL_SIZE] == 11 || cell.structure[id_node+Params.CELL_SIZE] == 12 || cell.structure[id_node+Params.CELL_SIZE] == 15 || cell.structure[id_node+Params.CELL_SIZE] == 16 || (grid[id_node].GetLinkData(id_node+Params.CELL_SIZE) != null && grid[id_node].GetLinkData(id_node+Params.CELL_SIZE).data == 0)) {
 				return false;
 			} 
 		}
 		if (id_node-Params.CELL_SIZE >= 0 && cell.structure[id_node-Params.CELL_SIZE] != -1) {
-			if (cell.structure[id_node-Params.CELL_SIZE] == 11 || cell.structure[id_node-Params.CELL_SIZE] == 12 || (grid[id_node].GetLinkData(id_node-Params.CELL_SIZE) != null && grid[id_node].GetLinkData(id_node-Params.CELL_SIZE).data == 0)) {
+			if (cell.structure[id_node-Params.CELL_SIZE] == 11 || cell.structure[id_node-Params.CELL_SIZE] == 12 || cell.structure[id_node-Params.CELL_SIZE] == 15 || cell.structure[id_node-Params.CELL_SIZE] == 16 || (grid[id_node].GetLinkData(id_node-Params.CELL_SIZE) != null && grid[id_node].GetLinkData(id_node-Params.CELL_SIZE).data == 0)) {
 				return false;
 			} 
 		}
@@ -2127,7 +2132,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		int next_id = current_id+1;
 		// A bridge spans one gap tile to a dry tile two steps away at the same height. The gap
 		// must be empty or water no higher than the start.
-		if (current_id+2 < 64 && !cell.isWaterBlock(current_id+2) && (current_id+2) % Params.CELL_SIZE != 0 && cell.structure[next_id] == -1) {
+		if (current_id+2 < 64 && !cell.isWaterBlock(current_id+2) && (current_id+2) % Params.CELL_SIZE != 0 && next_id % Params.CELL_SIZE != 0 && cell.structure[next_id] == -1) {
 			if (cell.h[next_id] == -1 || (cell.isWaterBlock(next_id) && cell.h[next_id] <= cell.h[current_id])) {
 				if (cell.h[current_id] == cell.h[current_id+2]) {
 					if (!cell.isWaterBlock(next_id)) {
@@ -2145,7 +2150,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		}
 		// West
 		next_id = current_id-1;
-		if (current_id-2 >= 0 && !cell.isWaterBlock(current_id-2) && next_id % Params.CELL_SIZE != 0 && cell.structure[next_id] == -1) {
+		if (current_id-2 >= 0 && !cell.isWaterBlock(current_id-2) && next_id % Params.CELL_SIZE != 0 && current_id % Params.CELL_SIZE != 0 && cell.structure[next_id] == -1) {
 			if (cell.h[next_id] == -1 || (cell.isWaterBlock(next_id) && cell.h[next_id] <= cell.h[current_id])) {
 				if (cell.h[current_id] == cell.h[current_id-2]) {
 					if (!cell.isWaterBlock(next_id)) {

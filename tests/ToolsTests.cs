@@ -104,6 +104,17 @@ public class ToolsTests
 		Assert.False(Marked(52) || Marked(45));
 	}
 
+	// Standing on the first or the last tile of a row, the tile on the far side of the wrap is no neighbour.
+	[Theory]
+	[InlineData(24, 25, 23)]
+	[InlineData(23, 22, 24)]
+	public void DiggingMarksNoTileAcrossTheRowWrap(int node, int beside, int wrapped)
+	{
+		Play(At(56, node, "SHOVEL_LV=1"), "press ToolsGUI.show", "press ToolsGUI.selectTool 1 @Shovel", "press MainGUI.selectHability 2");
+		Assert.True(Marked(node) && Marked(beside));
+		Assert.False(Marked(wrapped));
+	}
+
 	// J36
 	[Fact]
 	public void BuildingACampfireSpendsItsMaterials()
@@ -145,6 +156,21 @@ public class ToolsTests
 		Assert.Equal(4, Cell().structure[44]);   // on the lower tile, turned towards 52
 		Assert.Equal("1", Pref("stairs_tuto"));
 		Assert.Equal("52", Pref("current_node"));
+	}
+
+	// A saved structure id of 0 stands for none: nothing is placed on its tile.
+	[Fact]
+	public void ASavedStructureIdOfZeroPlacesNothing()
+	{
+		string data = At(56, 35);
+		Run(data, "wait 0.1");
+		Cell saved = DataActivity.getInstance().LoadCell(56);
+		saved.structure[20] = 0;
+		DataActivity.getInstance().SaveCell(saved);
+		string output = Play(data);
+
+		Assert.False(Active("Tile 20/Structure"));
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]
