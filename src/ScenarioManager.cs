@@ -2013,7 +2013,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		// Stairs need a dry neighbour exactly one level up or down. Going up needs the current
 		// tile clear. Going down needs the lower neighbour clear, because the stair is placed on
 		// the lower tile.
-		if (next_id < (Params.CELL_SIZE*Params.CELL_SIZE) && cell.h[next_id] != -1 && Mathf.Abs(cell.h[next_id]-current_height) == 1 && !cell.isWaterBlock(next_id)) {
+		if (next_id < (Params.CELL_SIZE*Params.CELL_SIZE) && next_id % Params.CELL_SIZE != 0 && cell.h[next_id] != -1 && Mathf.Abs(cell.h[next_id]-current_height) == 1 && !cell.isWaterBlock(next_id)) {
 			if (cell.h[next_id] - current_height == 1) {
 				if (b_current_free) {
 					nodes[next_id].GetComponent<BlockController>().enableEdit();
@@ -2026,7 +2026,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		}
 		// West
 		next_id = selectedNode.idx-1;
-		if (next_id >= 0 && cell.h[next_id] != -1 && Mathf.Abs(cell.h[next_id]-current_height) == 1 && !cell.isWaterBlock(next_id)) {
+		if (next_id >= 0 && selectedNode.idx % Params.CELL_SIZE != 0 && cell.h[next_id] != -1 && Mathf.Abs(cell.h[next_id]-current_height) == 1 && !cell.isWaterBlock(next_id)) {
 			if (cell.h[next_id] - current_height == 1) {
 				if (b_current_free) {
 					nodes[next_id].GetComponent<BlockController>().enableEdit();
