@@ -1261,6 +1261,12 @@ public class CraftGUI : Gui
             }
         }
 
+        // Without the create button the close button and Mun's request for more stand in its place.
+        close_btn.SetActive(!b_conform);
+        Mun1.SetActive(b_conform);
+        Mun2.SetActive(!b_conform);
+        need_more_mat_text.text = Language.Get("no_enought_mat", "Mun_dialog");
+
         return b_conform;
     }
 

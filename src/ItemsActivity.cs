@@ -436,9 +436,9 @@ public class ItemsActivity : Activity {
 	/// <param name="num">Number.</param>
 	public int addInventoryNumObject(string key, int num, bool b_show_counter = true){
 
-		// The item joins the list only when its count goes from zero to something else, so a key
-		// never appears in the list twice.
-		if (getInventoryNumObject (key) == 0 && num != 0) 
+		// The item joins the list only when its count goes up from zero, so a key never appears in
+		// the list twice.
+		if (getInventoryNumObject (key) == 0 && num > 0) 
 			inventory_items.Add (items.Find (the_item => the_item.key == key));
 
 		// The counter is shown before the new value is recorded, so it gets the old count plus the
@@ -457,6 +457,10 @@ public class ItemsActivity : Activity {
 
 		AppPlayerPrefs.recordValue(key + "_n_inventory", n.ToString(), AppPlayerPrefs.PARAM_TYPE.INT);
 
+		// A negative change that empties the count drops the item from the list, as removing does.
+		if (n == 0)
+			inventory_items.Remove (items.Find (the_item => the_item.key == key));
+
 		// The weight must be recomputed after recording, because UpdateWeight reads the saved
 		// counts.
 		UpdateWeight ();
@@ -470,12 +474,15 @@ public class ItemsActivity : Activity {
 	/// </summary>
 	public int addPantryNumObject(string key, int num){
 
-		if (getPantryNumObject (key) == 0 && num != 0) 
+		if (getPantryNumObject (key) == 0 && num > 0) 
 			pantry_items.Add (items.Find (the_item => the_item.key == key));
 
 		int n = Mathf.Clamp(getPantryNumObject(key) + num, 0, Params.MAX_NUMBER_UNIQUE_OBJECT);
 		
 		AppPlayerPrefs.recordValue (key + "_n_pantry", n.ToString(), AppPlayerPrefs.PARAM_TYPE.INT);
+
+		if (n == 0)
+			pantry_items.Remove (items.Find (the_item => the_item.key == key));
 		
 		return n;
 	}

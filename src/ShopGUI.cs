@@ -229,8 +229,7 @@ public class ShopGUI : Gui
 				i = items_buyer.Count;
 			}
 		}
-		// With 12 rows already in the cart, a new key is silently ignored for the cart, yet in
-		// sell mode the stock decrement below still runs.
+		// With 12 rows already in the cart, a new key is ignored and stays in the stock list.
 		if (b_find == false && items_buyer.Count < 12) {
 			GameObject new_obj = Instantiate(buyer_slot_ref);
 			new_obj.transform.SetParent(buyer_content); 
@@ -253,6 +252,8 @@ public class ShopGUI : Gui
 			items_buyer.Add (new_obj.GetComponent<ShopSlotItem>());
 			new_obj.SetActive(true);
 		}
+		else if (b_find == false)
+			return;
 		if (mode == "seller") {
 			for (int i = 0; i < items_seller.Count; i++) {
 				if(items_seller[i].key == key){

@@ -92,6 +92,18 @@ public class ItemsTests
 		Assert.Equal(names.Split(','), SlotNames());
 	}
 
+	// Taking away more than the bag holds empties the count: a later gain lists the item once and weighs once.
+	[Fact]
+	public void TakingAwayAnItemTheBagLacksListsItOnceLater()
+	{
+		Run(Played(EmptyBag), "wait 1", "press ItemsActivity.addInventoryNumObject STONE -1", "press ItemsActivity.addInventoryNumObject STONE 2",
+			"press ItemsActivity.addInventoryNumObject WOOD 2", "press ItemsActivity.addInventoryNumObject WOOD -2", "press ItemsActivity.addInventoryNumObject WOOD 3",
+			"press InventoryGUI.show", "quit");
+
+		Assert.Equal(new[] { "Stone", "Wood" }, SlotNames());
+		Assert.Equal("5/100", Screen<InventoryGUI>("InventoryGUI").capacity.text);
+	}
+
 	// ---- J22 discard
 
 	// In delete mode each slot but a special item's shows a delete button, which throws one unit away.
