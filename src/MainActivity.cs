@@ -575,11 +575,11 @@ public class MainActivity : Activity {
                 }
                 if(!SoundManagerActivity.getInstance().channelMusic1.isPlaying&&!SoundManagerActivity.getInstance().channelMusic2.isPlaying)
                 {
-                    // On a daytime tick with idle channels before the intro has ended, this
-                    // coroutine stops for the session. Night ticks never reach this check.
+                    // Before the intro has ended a daytime tick with idle channels plays nothing;
+                    // the next tick checks again. Night ticks never reach this check.
                     if(!b_intro_end)
                     {
-                        break;
+                        continue;
                     }
                     if(climate.b_rain)
                     {
@@ -654,8 +654,8 @@ public class MainActivity : Activity {
         Visor3DActivity.getInstance().Fade();
         yield return new WaitForSeconds(0.5f);
         
-        // b_intro_end is cleared here, which also makes MusicCoroutine stop on its next daytime
-        // tick with idle channels.
+        // b_intro_end is cleared here, which also keeps MusicCoroutine from starting day music
+        // on a daytime tick with idle channels.
         b_intro_end=false;
         Main_GUI.show();
         SoundManagerActivity.getInstance().PlayMusic(SoundManagerActivity.Main_theme,loop:true,delay:0.5f);

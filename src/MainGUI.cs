@@ -290,9 +290,11 @@ public class MainGUI : Gui {
 				tool_icon.sprite = getToolIcon (tool.ToString () + "-" + AppPlayerPrefs.getValue (tool.ToString () + "_LV", AppPlayerPrefs.PARAM_TYPE.INT));
 			} else {
 				MainActivity.getInstance ().TypeTextMessage(Language.Get("no_arrow", "Mun_dialog"), 6);
-				// Without arrows the bow falls back to EMPTY, so selected_tool is never BOW with
-				// zero arrows.
+				// Without arrows the bow falls back to EMPTY, with its icon, so selected_tool is never
+				// BOW with zero arrows.
 				tool = Params.Tool.EMPTY;
+				tool_icon.sprite = getToolIcon (tool.ToString ());
+				tool_icon.rectTransform.anchoredPosition = new Vector2 (0f, -3.85f);
 			}
 		}
 		// ------------ SPEAR ------------------
@@ -483,12 +485,12 @@ public class MainGUI : Gui {
 			else
 				dialog_background.color = new Color32 (0, 0, 0, 170);
 			// reset position beggining and animation of entrance
-			if (queue_cnt == 0 || current_character != character || current_emotion != emotion) {
+			if (!Character_dialog.activeSelf || current_character != character || current_emotion != emotion) {
 				character_base.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (-30f, -300f);
 				LeanTween.move (character_base.GetComponent<RectTransform> (), new Vector2 (-30f, -6f), 0.6f).setEase (LeanTweenType.easeInOutSine);
 			}
-			// only moves if begins dialog
-			if (queue_cnt == 0)
+			// fades in when the box is not shown: a new dialogue, or a line queued while the last one left
+			if (!Character_dialog.activeSelf)
 				LeanTween.value (gameObject, setAlpha, 0f, 1f, 0.6f);
 
 			Character_dialog.SetActive (true);

@@ -60,6 +60,11 @@ public class MineGUI : Gui {
 				// current_grounds must have been set by UpdateMaterials for this cell before
 				// show(), or this indexes a stale or null array.
 				mine_slots[i].ground.sprite = ground_types[current_grounds[i]];
+				// The slots are shared by every mine: each starts covered and whole again.
+				mine_slots[i].ground.gameObject.SetActive(true);
+				mine_slots[i].hide.SetActive(true);
+				mine_slots[i].content_icon.transform.parent.gameObject.SetActive(true);
+				mine_slots[i].border.SetActive(true);
 
 				if (ext_split[i] == "1")
 				{
@@ -99,6 +104,7 @@ public class MineGUI : Gui {
 					if (  i < 5 || uncovered_Positions.Contains(i) )//solo permitimos activar las casillas al alcance del PJ
 					{
 						mine_slots[i].hide.SetActive(false);
+						mine_slots[i].content_icon.gameObject.SetActive(true);
 						mine_slots[i].content_icon.sprite = MainActivity.getInstance().Main_GUI.getItemIcon( material_keys[current_materials[i]]);
 						if (current_materials[i]<= 3)//tmp fix hasta que todos los minerales tengan icono propio y no compartido
 							mine_slots[i].count.text = (1+i/5).ToString();

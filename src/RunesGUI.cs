@@ -29,6 +29,7 @@ public class RunesGUI : Gui {
 		claim_text.text = Language.Get ("claim", "General").ToUpper ();
 		claim_btn.SetActive (false);
 		character_icon.color = new Color (0,0,0,1);
+		character_icon.transform.GetChild (0).gameObject.SetActive (true);
 
 		// The current cell must be a key filled in Awake; any other cell throws here.
 		Runes current_runes = runes [MainActivity.getInstance ().scenario_manager.current_cell];

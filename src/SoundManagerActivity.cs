@@ -116,6 +116,9 @@ public class SoundManagerActivity:Activity
 
 	protected bool fading_channel1;
 	protected bool fading_channel2;
+	// The fade running on each music channel, so that new music can stop it alone.
+	protected Coroutine fade_music1;
+	protected Coroutine fade_music2;
 
 	public bool b_music_muted;
 	public bool b_sounds_muted;
@@ -305,26 +308,31 @@ public class SoundManagerActivity:Activity
 	}
 	protected IEnumerator PlayMusicCoroutine(AudioClip audioClip, float delay=0f, bool loop=false, float volume=1f) {
 		yield return new WaitForSeconds(delay);
-		// StopAllCoroutines stops every coroutine on this component, including pending delayed
-		// sounds and the endIniWait timer.
-		if (fading_channel1 || fading_channel2) {
-			StopAllCoroutines();
+		// New music during a music fade stops that fade, and clears the flag it would clear at its
+		// end; pending sounds and the endIniWait timer go on.
+		if (fading_channel1) {
+			StopCoroutine(fade_music1);
+			fading_channel1 = false;
+		}
+		if (fading_channel2) {
+			StopCoroutine(fade_music2);
+			fading_channel2 = false;
 		}
 		// New music goes on whichever channel is idle, and the other channel fades out, giving a
 		// crossfade.
 		if (channelMusic1.isPlaying==false) {
 			channelMusic1.clip=audioClip;
 			channelMusic1.loop=loop;
-			StartCoroutine(fadeInSound(channelMusic1, volume));
+			fade_music1 = StartCoroutine(fadeInSound(channelMusic1, volume));
 			if(channelMusic2.isPlaying==true){
-				StartCoroutine(fadeOutSound(channelMusic2, channelMusic2.volume));
+				fade_music2 = StartCoroutine(fadeOutSound(channelMusic2, channelMusic2.volume));
 			}
 		} else {
 			channelMusic2.clip=audioClip;
 			channelMusic2.loop=loop;
-			StartCoroutine(fadeInSound(channelMusic2, volume));
+			fade_music2 = StartCoroutine(fadeInSound(channelMusic2, volume));
 			if(channelMusic1.isPlaying==true){
-				StartCoroutine(fadeOutSound(channelMusic1, channelMusic1.volume));
+				fade_music1 = StartCoroutine(fadeOutSound(channelMusic1, channelMusic1.volume));
 			}
 		}
 	}
@@ -375,13 +383,13 @@ public class SoundManagerActivity:Activity
 	public void StopMusic(AudioClip audioClip, bool fadeOut=false) {
 		if (channelMusic1.isPlaying && channelMusic1.clip==audioClip) {
 			if (fadeOut) {
-				StartCoroutine(fadeOutSound(channelMusic1, channelMusic1.volume));
+				fade_music1 = StartCoroutine(fadeOutSound(channelMusic1, channelMusic1.volume));
 			} else {
 			channelMusic1.Stop();
 			}
 		} else if (channelMusic2.isPlaying && channelMusic2.clip==audioClip) {
 			if (fadeOut) {
-				StartCoroutine(fadeOutSound(channelMusic2, channelMusic2.volume));
+				fade_music2 = StartCoroutine(fadeOutSound(channelMusic2, channelMusic2.volume));
 			} else {
 			channelMusic2.Stop();
 			}

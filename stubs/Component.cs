@@ -64,6 +64,11 @@ namespace UnityEngine
 			return c;
 		}
 
+		public void StopCoroutine(Coroutine routine)
+		{
+			routine.done = true;
+		}
+
 		public void StopAllCoroutines()
 		{
 			PlayerLoop.StopCoroutines(this);

@@ -65,6 +65,11 @@ public class ActivitiesTests
 
 	// ---------------- J45 mining ----------------
 
+	static MineSlot Slot(int id)
+	{
+		return Screen<MineGUI>("MineGUI").mineSlot_parent.Cast<Transform>().Select(t => t.GetComponent<MineSlot>()).Single(s => s.id == id);
+	}
+
 	[Fact]
 	public void DiggingTheFirstSlotOfAMineGivesItsMaterial()
 	{
@@ -101,11 +106,25 @@ public class ActivitiesTests
 			"press MineSlot.Click @MineSlot_ref(Clone)#5");
 
 		Assert.Contains("MineSlot_ref(Clone)#5/count: 2", output);
-		Assert.True(Screen<MineGUI>("MineGUI").mineSlot_parent.Cast<Transform>().Single(t => t.GetComponent<MineSlot>().id == 10).GetComponent<MineSlot>().hide.activeSelf);
+		Assert.True(Slot(5).content_icon.gameObject.activeSelf);   // its material shows
+		Assert.True(Slot(10).hide.activeSelf);
 		// mine 26's slots 0 and 5 hold silver stone, 1 and 2 of it; the 12th dig at pickaxe level 1 unlocks the next pickaxe
 		Assert.Equal("3", Pref("SILVER_STONE_n_inventory"));
 		Assert.StartsWith("1-0-0-0-0-1-0", AppPlayerPrefs.getValue("mine26_extraction", AppPlayerPrefs.PARAM_TYPE.STRING));
 		Assert.Equal("1", Pref("PICKAXE2_enabled"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// Every mine shows the same slots: in mine 26, the slot dug in mine 10 is whole again and the one it opened is covered.
+	[Fact]
+	public void AnotherMineShowsItsOwnSlots()
+	{
+		string output = Run(At(10, 35, "current_quest_82=1"), "wait 0.1", "tap Mine(Clone)", "wait 3", "tap Mine(Clone)", "wait 1.2", "press MineSlot.Click",
+			"tap Mine(Clone)", "wait 1.2", "press MineGUI.hide", "press ScenarioManager.Teleport 26", "wait 6", "tap Mine(Clone)", "wait 5", "tap Mine(Clone)");
+
+		Assert.Equal("26", Pref("current_cell"));
+		Assert.True(Slot(0).ground.gameObject.activeSelf);
+		Assert.True(Slot(5).hide.activeSelf);
 		Assert.DoesNotContain("Exception", output);
 	}
 

@@ -215,6 +215,17 @@ public class ProgressTests
 		Assert.Equal(0.3f, SoundManagerActivity.getInstance().channels[0].volume);
 	}
 
+	// In cell 53, boss 4 and the Katage of Mauricio's quest each ask for the fight music as the game starts: the
+	// second asks during the first one's fade-in, and the sounds still play after.
+	[Fact]
+	public void MusicAskedForDuringAFadeLeavesTheSoundsOn()
+	{
+		Run(At(53, 35, "current_quest_53=1", "current_quest_53_phase=1", "current_quest_53_count=1", "accepted_quest=s:53-1"),
+			"wait 3", "press MainGUI.toogleLantern", "wait 0.05", "quit");
+
+		Assert.Same(SoundManagerActivity.lantern, SoundManagerActivity.getInstance().channels[0].clip);
+	}
+
 	// ---- J60 unlock banners and item counters
 
 	[Fact]

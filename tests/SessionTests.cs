@@ -125,6 +125,18 @@ public class SessionTests
 		Assert.Equal("1", Pref("intro_end"));
 	}
 
+	// The bow without arrows has Mun say so; the hoe, picked as that line leaves, brings its first hint back on screen.
+	[Fact]
+	public void ALinePostedAsTheLastOneLeavesComesBackIntoView()
+	{
+		string output = Run(At(56, 35, "HOE_LV=1", "BOW_LV=1", "hoe_first_time=0"), "wait 3", "press ToolsGUI.show", "press ToolsGUI.selectTool 6 @Bow", "wait 2",
+			"press MainGUI.NextMessage", "wait 0.1", "press ToolsGUI.show", "press ToolsGUI.selectTool 5 @Hoe", "wait 2", "show");
+		MainGUI gui = MainActivity.getInstance().Main_GUI;
+
+		Assert.Contains("Character_dialog/Dialog_text: " + Language.Get("hoe_first_time1", "Mun_dialog").Substring(0, 10), output);
+		Assert.Equal(1f, gui.box_dialog.alpha);
+	}
+
 	[Fact]
 	public void DailyRewardComesOnceOnANewDay()
 	{
