@@ -1090,24 +1090,7 @@ public class CraftGUI : Gui
 			details_cnt.transform.parent.gameObject.SetActive(true);
         }
 
-        if (CheckDetailMaterials())
-        {
-            create_btn.SetActive(true);
-            close_btn.SetActive(false);
-
-            Mun1.SetActive(true);
-            Mun2.SetActive(false);
-        }
-        else
-        {
-            create_btn.SetActive(false);
-            close_btn.SetActive(true);
-
-            Mun1.SetActive(false);
-            Mun2.SetActive(true);
-
-            need_more_mat_text.text = Language.Get("no_enought_mat", "Mun_dialog");
-        }
+        CheckDetailMaterials();
     }
 
     /// <summary>
@@ -1265,7 +1248,8 @@ public class CraftGUI : Gui
         close_btn.SetActive(!b_conform);
         Mun1.SetActive(b_conform);
         Mun2.SetActive(!b_conform);
-        need_more_mat_text.text = Language.Get("no_enought_mat", "Mun_dialog");
+        if (!b_conform)
+            need_more_mat_text.text = Language.Get("no_enought_mat", "Mun_dialog");
 
         return b_conform;
     }
