@@ -67,8 +67,8 @@ public class AnimalController : MonoBehaviour
 
 		if(animal_action == action.WAITING) {
 
-			// Each wait lasts waiting_time seconds unless the node is an output; then there is a 1
-			// in 2 chance to move, otherwise the wait restarts with a 1 in 4 chance of the Idle2
+			// Each wait lasts waiting_time seconds, and an output node moves at once; after the wait
+			// there is a 1 in 2 chance to move, otherwise the wait restarts with a 1 in 4 chance of the Idle2
 			// animation.
 			if(Time.time - ini_action_time < waiting_time && !scenario_manager.cell.checkOutput(current_block_id)) {
 
@@ -237,19 +237,19 @@ public class AnimalController : MonoBehaviour
 
                 var obj_prefab = TemplatesActivity.getInstance().getTemplateGObyName("Enemy_drop");
 
-                GameObject Obj_ = Instantiate(obj_prefab) as GameObject;
+                GameObject drop = Instantiate(obj_prefab);
 
                 // Parented first so the local offset is set relative to the animal, then moved to
                 // the animal's parent so the drop stays behind when the animal walks away.
-                Obj_.transform.SetParent(transform);
+                drop.transform.SetParent(transform);
 
-                Obj_.transform.localPosition =  new Vector3(0, 0.1f, 0);
-                Obj_.transform.localRotation = Quaternion.identity;
+                drop.transform.localPosition =  new Vector3(0, 0.1f, 0);
+                drop.transform.localRotation = Quaternion.identity;
 
-                Obj_.transform.SetParent(transform.parent);
+                drop.transform.SetParent(transform.parent);
 
-                Obj_.GetComponent<PickableData>().key = item_name;
-                Obj_.GetComponent<PickableData>().quantity = 1;
+                drop.GetComponent<PickableData>().key = item_name;
+                drop.GetComponent<PickableData>().quantity = 1;
             }
 		}
 	}

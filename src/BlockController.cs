@@ -163,7 +163,7 @@ public class BlockController : MonoBehaviour
 	/// </summary>
 	public void enableHarvest (int id_harvest, int ini_time)
 	{
-		new_harvest = (GameObject)GameObject.Instantiate (harvests [id_harvest - 1]);
+		new_harvest = GameObject.Instantiate (harvests [id_harvest - 1]);
 		harvest_key = harvests [id_harvest - 1].name.ToUpper ();
 		new_harvest.transform.SetParent (cultivate_plane.transform);
 		new_harvest.transform.localPosition = Vector3.zero;
@@ -229,7 +229,7 @@ public class BlockController : MonoBehaviour
 		// Fence codes do not spawn a prefab. They only toggle this block's fence children, so
 		// new_structure keeps its earlier value.
 		if (id_struct < 10000) {
-			new_structure = (GameObject)GameObject.Instantiate (structures [(int)structure]);
+			new_structure = GameObject.Instantiate (structures [(int)structure]);
 			new_structure.transform.SetParent (transform);
 			new_structure.name = "Structure";
 		}
@@ -335,9 +335,9 @@ public class BlockController : MonoBehaviour
 		// The structure grows from zero back to its prefab scale over 0.6 seconds. The original
 		// scale is read before it is zeroed. Fences spawn no prefab, so nothing grows for them.
 		if (b_animation && new_structure != null && id_struct < 10000) {
-			Vector3 small_scale = new_structure.transform.localScale;
+			Vector3 original_scale = new_structure.transform.localScale;
 			new_structure.transform.localScale = new Vector3 (0, 0, 0);
-			LeanTween.scale (new_structure, new Vector3 (small_scale.x, small_scale.y, small_scale.z), 0.6f).setEase (LeanTweenType.easeSpring);
+			LeanTween.scale (new_structure, new Vector3 (original_scale.x, original_scale.y, original_scale.z), 0.6f).setEase (LeanTweenType.easeSpring);
 		}
 	}
 

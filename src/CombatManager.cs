@@ -244,8 +244,7 @@ public class CombatManager : MonoBehaviour
         my_enemy.transform.localPosition = monster_position;
         // Set before defineMonster so the monster knows its node when it initialises.
         my_enemy.GetComponent<MonsterController>().current_block_id = id_node;
-        int pl_lvl;
-        pl_lvl = ItemsActivity.getInstance().getStatusParam("LEVEL");
+        int pl_lvl = ItemsActivity.getInstance().getStatusParam("LEVEL");
 
         // The offset runs from -pl_lvl+1 to 2, so the raw level is 1 to pl_lvl+2. For example, at
         // level 10 Range(-9, 3) gives 1..12, and the clamp below narrows that to 5..12.

@@ -14,35 +14,35 @@ public class MonsterActivity : Activity {
     /// </summary>
     public MonsterActivity () {
         monsters = new List<Monster>();
-        List<int> l = new List<int>();
-        l.Add(1);
-        l.Add(5);
-        l.Add(15);
-        l.Add(19);
-        l.Add(22);
-        l.Add(27);
-        l.Add(32);
-        l.Add(36);
-        l.Add(42);
-        l.Add(56);
-        l.Add(58);
-        l.Add(61);
-        l.Add(64);
-        l.Add(71);
-        l.Add(82);
-        l.Add(84);
-        l.Add(87);
-        l.Add(95);
-        l.Add(105);
-        l.Add(114);
-        l.Add(119);
-        l.Add(121);
-        l.Add(123);
-        l.Add(134);
-        l.Add(139);
+        List<int> safe_cells = new List<int>();
+        safe_cells.Add(1);
+        safe_cells.Add(5);
+        safe_cells.Add(15);
+        safe_cells.Add(19);
+        safe_cells.Add(22);
+        safe_cells.Add(27);
+        safe_cells.Add(32);
+        safe_cells.Add(36);
+        safe_cells.Add(42);
+        safe_cells.Add(56);
+        safe_cells.Add(58);
+        safe_cells.Add(61);
+        safe_cells.Add(64);
+        safe_cells.Add(71);
+        safe_cells.Add(82);
+        safe_cells.Add(84);
+        safe_cells.Add(87);
+        safe_cells.Add(95);
+        safe_cells.Add(105);
+        safe_cells.Add(114);
+        safe_cells.Add(119);
+        safe_cells.Add(121);
+        safe_cells.Add(123);
+        safe_cells.Add(134);
+        safe_cells.Add(139);
         // The ids are kept in ascending order with no duplicates. The lookup does not depend on
         // this order, but keeping it makes edits easy to check.
-        save_cells = l;
+        save_cells = safe_cells;
     }
     
     /// <summary>
@@ -53,7 +53,7 @@ public class MonsterActivity : Activity {
     /// </summary>
     public static MonsterActivity getInstance () {
         if (_instance == null) {
-            _instance = new GameObject ("MonsterActivity").gameObject.AddComponent<MonsterActivity> ();
+            _instance = new GameObject ("MonsterActivity").AddComponent<MonsterActivity> ();
             // Registration comes before grouping and the exception list, so the manager knows the
             // activity before the other two calls refer to it.
             ActivityManager.getInstance ().register (_instance);

@@ -312,7 +312,6 @@ public class MonsterController : MonoBehaviour {
 
 				//Check if next block is not occupied by another monster.
 				RaycastHit hit;
-                hit = default(RaycastHit);
                 Ray ray = new Ray(transform.position+new Vector3(0f, 0.5f, 0f), transform.forward);
 
                 Debug.DrawRay(transform.position+new Vector3(0f, 0.5f, 0f), transform.forward*1.5f, Color.green);
@@ -420,8 +419,8 @@ public class MonsterController : MonoBehaviour {
 					}
 				}
 				if (b_attack) {
-					// Set again because this coroutine's own ATTACK fallback below bypasses
-					// ChangeActionTo's state change.
+					// Set again because the state may have changed (a hit, say) while waiting for the
+					// lock.
 					monster_action = action.ATTACK;
 					anim.CrossFade("Attack");
 					
@@ -466,7 +465,7 @@ public class MonsterController : MonoBehaviour {
 	private void showEnemyStatus() {
 		//Create new status
 		if (enemy_status == null && transform.parent.name != "Templates") {
-			enemy_status = Instantiate(TemplatesActivity.getInstance().getTemplateGObyName("EnemyStatus")) as GameObject;
+			enemy_status = Instantiate(TemplatesActivity.getInstance().getTemplateGObyName("EnemyStatus"));
 			enemy_status.transform.SetParent(combat_GUI.transform);
 			enemy_status.GetComponent<EnemyStatusController>().enemy_controller = this;
 			// 110 is the full bar width in UI units, so 50% health gives a bar 55 wide.
@@ -595,10 +594,10 @@ public class MonsterController : MonoBehaviour {
 			// Only one particle object at a time; a new effect while one exists is not shown.
 			skill_particles = Instantiate(TemplatesActivity.getInstance().getTemplateGObyName(key));
 			// The template's own position is kept as an offset added under the monster.
-			Vector3 scale = skill_particles.transform.position;
+			Vector3 offset = skill_particles.transform.position;
 			skill_particles.transform.SetParent(transform);
 			if (!b_boss || monster_type == Monster.type.KANGE) {
-				skill_particles.transform.localPosition = particles_offset + scale;
+				skill_particles.transform.localPosition = particles_offset + offset;
 			} else {
 				skill_particles.transform.position = transform.position + new Vector3(0f, 2f, 0f);
 			}
@@ -757,7 +756,7 @@ public class MonsterController : MonoBehaviour {
 				Analytics.GetInstance().SendEvent("boss_defeat", "kange");
 			}
 		}
-		GameObject new_explosion = Instantiate(TemplatesActivity.getInstance().getTemplateGObyName(explosion_name)) as GameObject;
+		GameObject new_explosion = Instantiate(TemplatesActivity.getInstance().getTemplateGObyName(explosion_name));
 		if (explosion_name == "Death_explosion") {
 			new_explosion.transform.SetParent(transform);
 			new_explosion.transform.localPosition = new Vector3(0f, 0.5f, 0f);
@@ -769,7 +768,7 @@ public class MonsterController : MonoBehaviour {
 		}
 		//Drop item
 		if (key_drop_items.Length > 0) {
-			GameObject new_drop_object = Instantiate(TemplatesActivity.getInstance().getTemplateGObyName("Enemy_drop")) as GameObject;
+			GameObject new_drop_object = Instantiate(TemplatesActivity.getInstance().getTemplateGObyName("Enemy_drop"));
 			new_drop_object.transform.parent = transform;
 			new_drop_object.transform.localPosition = new Vector3(0f, 0.1f, 0f);
 			new_drop_object.transform.localRotation = Quaternion.identity;

@@ -95,7 +95,7 @@ public class Quest
 	}
 
 	/// <summary>
-	/// The BUILD and MAKE overloads differ only in the type of the optional fifth argument. A call
+	/// The BUILD and MAKE overloads differ only in the type of the optional seventh argument. A call
 	/// that passes neither that argument nor the pre-objects matches both overloads and will not
 	/// compile.
 	/// </summary>

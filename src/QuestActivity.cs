@@ -18,7 +18,7 @@ public class QuestActivity : Activity
     {
         if (_instance == null)
         {
-            _instance = new GameObject("QuestActivity").gameObject.AddComponent<QuestActivity>();
+            _instance = new GameObject("QuestActivity").AddComponent<QuestActivity>();
 			ActivityManager.getInstance().register(_instance);
             moveToActivitiesGroup(_instance);
 			ActivityManager.getInstance().addActivityToExceptionList(_instance);
@@ -2887,7 +2887,7 @@ public class QuestActivity : Activity
     public void CheckConditionAnimal(int id_cell, int id_quest)
     {
         // lista de animais
-        List<Animal> all_quest_objects = AnimalActivity.getInstance().getAnimals(id_cell);
+        List<Animal> cell_animals = AnimalActivity.getInstance().getAnimals(id_cell);
 
         // licao de que nao fas falta comprobar a localizacion en cada mision, porque la comprobacion e propria de cada cell
         if (quests[id_cell][id_quest].id_cell_dest != MainActivity.getInstance().scenario_manager.current_cell)
@@ -2896,9 +2896,9 @@ public class QuestActivity : Activity
         }
 
         //comprobamos se algun dos animales e o corresponente
-        for (int i = 0; i < all_quest_objects.Count; i++)
+        for (int i = 0; i < cell_animals.Count; i++)
         {
-            if (all_quest_objects[i].type == quests[id_cell][id_quest].animal_type)
+            if (cell_animals[i].type == quests[id_cell][id_quest].animal_type)
             {
                 AppPlayerPrefs.recordValue("current_quest_" + id_cell + "_phase", "2", AppPlayerPrefs.PARAM_TYPE.INT);
                 CheckQuest(id_cell);

@@ -348,15 +348,15 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		// The map row picks the biome: rows 0–1 are snow, 2–3 dark forest, 4–5 green forest, 6–7
 		// yellow forest, 8–9 blue forest and 10–11 desert. With a WORLD_SIZE of 12, cell 56 is row
 		// 4.
-		int iCount = id_cell / Params.WORLD_SIZE;
+		int row = id_cell / Params.WORLD_SIZE;
 		edit_mat.mainTexture = edit_white_texture;
 
 		// Nieve 
-		if (iCount < 2) {
+		if (row < 2) {
 			vegetation_prefabs = vegetation_snow_prefabs;
 			decoration_prefabs = decoration_snow_prefabs; 
 			rocks_prefabs = rocks_snow_prefabs;
-			if (iCount == 0) {
+			if (row == 0) {
 				tile_mat.mainTexture = snow1_texture;
 				tile_big_mat.mainTexture = snow1_texture;
 			} else {
@@ -367,7 +367,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 			herb_plant = plant_prefabs[3];
 			edit_mat.mainTexture = edit_blue_texture;
 		// Bosque oscuro
-		} else if (iCount == 2 || iCount == 3) {
+		} else if (row == 2 || row == 3) {
 			vegetation_prefabs = vegetation_forest2_prefabs;
 			decoration_prefabs = decoration_forest_prefabs; 
 			rocks_prefabs = rocks_forest_prefabs;
@@ -376,7 +376,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 			mushroom = mushroom_prefabs[3];
 			herb_plant = plant_prefabs[3];
 		// Bosque verde
-		} else if (iCount == 4 || iCount == 5) {
+		} else if (row == 4 || row == 5) {
 			vegetation_prefabs = vegetation_forest1_prefabs;
 			decoration_prefabs = decoration_forest_prefabs; 
 			rocks_prefabs = rocks_forest_prefabs;
@@ -385,7 +385,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 			mushroom = mushroom_prefabs[0];
 			herb_plant = plant_prefabs[2];
 		// Bosque amarillo
-		} else if ( iCount == 6 || iCount == 7) {
+		} else if ( row == 6 || row == 7) {
 			vegetation_prefabs = vegetation_forest3_prefabs;
 			decoration_prefabs = decoration_forest_prefabs; 
 			rocks_prefabs = rocks_forest_prefabs;
@@ -394,7 +394,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 			mushroom = mushroom_prefabs[2];
 			herb_plant = plant_prefabs[1];
 		// Bosque azul
-		} else if (iCount == 8 || iCount == 9) {
+		} else if (row == 8 || row == 9) {
 			vegetation_prefabs = vegetation_forest4_prefabs;
 			decoration_prefabs = decoration_forest_prefabs; 
 			rocks_prefabs = rocks_forest_prefabs;
@@ -403,7 +403,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 			mushroom = mushroom_prefabs[1];
 			herb_plant = plant_prefabs[0];
 		// Desierto
-		} else if ( iCount == 10  || iCount == 11 ) {
+		} else if ( row == 10  || row == 11 ) {
 			vegetation_prefabs = vegetation_desert_prefabs;
 			decoration_prefabs = decoration_desert_prefabs; 
 			rocks_prefabs = rocks_desert_prefabs;
@@ -805,10 +805,10 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				if (UnityEngine.Random.Range(0,5) == 0) {
 					MapNavNode node_temp = getValidNode();
 					if (node_temp != null) {
-						GameObject new_mushroom_GO = GameObject.Instantiate(flower_prefabs[UnityEngine.Random.Range(0,flower_prefabs.Length)]);
-						new_mushroom_GO.transform.SetParent(nodes[node_temp.idx].transform);
-						new_mushroom_GO.transform.localPosition = Vector3.zero;
-						new_mushroom_GO.name = "Flower";
+						GameObject new_flower_GO = GameObject.Instantiate(flower_prefabs[UnityEngine.Random.Range(0,flower_prefabs.Length)]);
+						new_flower_GO.transform.SetParent(nodes[node_temp.idx].transform);
+						new_flower_GO.transform.localPosition = Vector3.zero;
+						new_flower_GO.name = "Flower";
 					}
 				}
 			}
@@ -816,10 +816,10 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				if (UnityEngine.Random.Range(0,3) == 0) {
 					MapNavNode node_temp = getValidNode();
 					if (node_temp != null) {
-						GameObject new_mushroom_GO = GameObject.Instantiate(frog);
-						new_mushroom_GO.transform.SetParent(nodes[node_temp.idx].transform);
-						new_mushroom_GO.transform.localPosition = Vector3.zero;
-						new_mushroom_GO.name = "Frog";
+						GameObject new_frog_GO = GameObject.Instantiate(frog);
+						new_frog_GO.transform.SetParent(nodes[node_temp.idx].transform);
+						new_frog_GO.transform.localPosition = Vector3.zero;
+						new_frog_GO.name = "Frog";
 					}
 				}
 			}
@@ -1025,20 +1025,20 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				return;
 			}
 			Params.region temp_region = Params.region.FOREST;
-			int iCount = cell.id / Params.WORLD_SIZE;
-			if (iCount == 0) {
+			int row = cell.id / Params.WORLD_SIZE;
+			if (row == 0) {
 				temp_region = Params.region.ICE;
-			} else if (iCount == 1) {
+			} else if (row == 1) {
 				temp_region = Params.region.SNOW_MOUNTAIN;
-			} else if (iCount == 2 || iCount == 3) {
+			} else if (row == 2 || row == 3) {
 				temp_region = Params.region.DARK_FOREST;
-			} else if (iCount == 4 || iCount == 5) {
+			} else if (row == 4 || row == 5) {
 				temp_region = Params.region.FOREST;
-			}else if ( iCount == 6 || iCount == 7) {
+			}else if ( row == 6 || row == 7) {
 				temp_region = Params.region.YELLOW_FOREST;
-			} else if (iCount == 8 || iCount == 9) {
+			} else if (row == 8 || row == 9) {
 				temp_region = Params.region.PLAINS;
-			} else if ( iCount == 10  || iCount == 11 ) {
+			} else if ( row == 10  || row == 11 ) {
 				temp_region = Params.region.DESERT;
 			}
 
@@ -1353,10 +1353,10 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		while (character.character_action == Character.action.BUILD) {
 			yield return new WaitForEndOfFrame();
 		}
-		// This is the index difference between the character's tile and the target, not a height.
+		// This is the index difference between the character's tile and the target.
 		// A difference of +1 or -1 means a neighbour along the row, and ±CELL_SIZE means the next
 		// or previous row. It is mapped to a rotation code from 1 to 4.
-		int delta_height = selectedNode.idx - idx;
+		int delta_idx = selectedNode.idx - idx;
 		int rotation_direction = 1;
 		if (Main_GUI.selected_hability == "destroy" ) {
 			// Removing a bridge (9 to 16) puts the tile height back to the water level, undoing
@@ -1423,13 +1423,13 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				QuestActivity.getInstance().CheckCondition(Main_GUI.selected_structure);
 				nodes[idx].GetComponent<BlockController>().enableStructure(Main_GUI.selected_structure,int.Parse(new string(array_number)),0f,true);
 			} else if (structure_type == "bridge") {
-				if (delta_height == 1) {
+				if (delta_idx == 1) {
 					rotation_direction = 2;
-				} else if (delta_height == -1) {
+				} else if (delta_idx == -1) {
 					rotation_direction = 1;
-				} else if (delta_height == Params.CELL_SIZE) {
+				} else if (delta_idx == Params.CELL_SIZE) {
 					rotation_direction = 3;
-				} else if (delta_height == -Params.CELL_SIZE) {
+				} else if (delta_idx == -Params.CELL_SIZE) {
 					rotation_direction = 4;
 				}
 				// Bridge codes are 9 to 12 for wood, with +4 giving 13 to 16 for stone. The bridge
@@ -1454,13 +1454,13 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 				// goes on the target. That is why the rotation codes are mirrored between the two
 				// branches.
 				if (grid[idx].h > grid[selectedNode.idx].h) {
-					if (delta_height == 1) {
+					if (delta_idx == 1) {
 						rotation_direction = 2;
-					} else if (delta_height == -1) {
+					} else if (delta_idx == -1) {
 						rotation_direction = 1;
-					} else if (delta_height == Params.CELL_SIZE) {
+					} else if (delta_idx == Params.CELL_SIZE) {
 						rotation_direction = 3;
-					} else if (delta_height == -Params.CELL_SIZE) {
+					} else if (delta_idx == -Params.CELL_SIZE) {
 						rotation_direction = 4;
 					}
 					// Stair codes are 1 to 4 for wood and 5 to 8 for stone. The code must match
@@ -1472,13 +1472,13 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 					}
 					nodes[selectedNode.idx].GetComponent<BlockController>().enableStructure(Main_GUI.selected_structure,cell.structure[selectedNode.idx],0f,true);
 				} else {
-					if (delta_height == 1) {
+					if (delta_idx == 1) {
 						rotation_direction = 1;
-					} else if (delta_height == -1) {
+					} else if (delta_idx == -1) {
 						rotation_direction = 2;
-					} else if (delta_height == Params.CELL_SIZE) {
+					} else if (delta_idx == Params.CELL_SIZE) {
 						rotation_direction = 4;
-					} else if (delta_height == -Params.CELL_SIZE) {
+					} else if (delta_idx == -Params.CELL_SIZE) {
 						rotation_direction = 3;
 					}
 					cell.structure[idx] = rotation_direction;
@@ -2132,7 +2132,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		int next_id = current_id+1;
 		// A bridge spans one gap tile to a dry tile two steps away at the same height. The gap
 		// must be empty or water no higher than the start.
-		if (current_id+2 < 64 && !cell.isWaterBlock(current_id+2) && (current_id+2) % Params.CELL_SIZE != 0 && next_id % Params.CELL_SIZE != 0 && cell.structure[next_id] == -1) {
+		if (current_id+2 < (Params.CELL_SIZE*Params.CELL_SIZE) && !cell.isWaterBlock(current_id+2) && (current_id+2) % Params.CELL_SIZE != 0 && next_id % Params.CELL_SIZE != 0 && cell.structure[next_id] == -1) {
 			if (cell.h[next_id] == -1 || (cell.isWaterBlock(next_id) && cell.h[next_id] <= cell.h[current_id])) {
 				if (cell.h[current_id] == cell.h[current_id+2]) {
 					if (!cell.isWaterBlock(next_id)) {
@@ -2143,7 +2143,6 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 					} else {
 						nodes[next_id].GetComponent<BlockController>().enableEdit(cell.h[current_id]-cell.h[next_id]);
 					}
-					// 64 and 16 here are fixed numbers, not CELL_SIZE*CELL_SIZE and CELL_SIZE*2.
 					edit_id_nodes.Add(next_id);
 				}
 			}
@@ -2165,9 +2164,9 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		}
 		// North
 		next_id = current_id+Params.CELL_SIZE;
-		if (current_id+Params.CELL_SIZE*2 < 64 && !cell.isWaterBlock(current_id+Params.CELL_SIZE*2) && cell.structure[next_id] == -1) {
+		if (current_id+Params.CELL_SIZE*2 < (Params.CELL_SIZE*Params.CELL_SIZE) && !cell.isWaterBlock(current_id+Params.CELL_SIZE*2) && cell.structure[next_id] == -1) {
 			if (cell.h[next_id] == -1 || (cell.isWaterBlock(next_id) && cell.h[next_id] <= cell.h[current_id])) {
-				if (cell.h[current_id] == cell.h[current_id+16]) {
+				if (cell.h[current_id] == cell.h[current_id+Params.CELL_SIZE*2]) {
 					if (!cell.isWaterBlock(next_id)) {
 						nodes[next_id].transform.position = new Vector3(nodes[next_id].transform.position.x,nodes[current_id].transform.position.y,nodes[next_id].transform.position.z);
 						nodes[next_id].GetComponent<BlockController>().enableEdit();
@@ -2182,7 +2181,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 		next_id = current_id-Params.CELL_SIZE;
 		if (current_id-Params.CELL_SIZE*2 >= 0 && !cell.isWaterBlock(current_id-Params.CELL_SIZE*2) && cell.structure[next_id] == -1) {
 			if (cell.h[next_id] == -1 || (cell.isWaterBlock(next_id) && cell.h[next_id] <= cell.h[current_id])) {
-				if (cell.h[current_id] == cell.h[current_id-16]) {
+				if (cell.h[current_id] == cell.h[current_id-Params.CELL_SIZE*2]) {
 					if (!cell.isWaterBlock(next_id)) {
 						nodes[next_id].transform.position = new Vector3(nodes[next_id].transform.position.x,nodes[current_id].transform.position.y,nodes[next_id].transform.position.z);
 						nodes[next_id].GetComponent<BlockController>().enableEdit();
@@ -2307,7 +2306,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 
 	public override void OnGridChanged(bool created)
 	{
-		Transform obj = gameObject.transform;
+		Transform tiles_root = gameObject.transform;
 
 		if (created)
 		{
@@ -2326,7 +2325,7 @@ public class ScenarioManager : MapNavKit.MapNavSquare {
 					continue;
 				}
 
-				GameObject node = obj.Find("Tile " + i.ToString()).gameObject;
+				GameObject node = tiles_root.Find("Tile " + i.ToString()).gameObject;
 				node.transform.position = grid[i].position;
 			}
 		}

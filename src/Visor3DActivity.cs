@@ -184,7 +184,6 @@ public class Visor3DActivity : Activity {
 
 		main_camera = cam.GetComponent<Camera>();
 
-		float r_x = (float)Screen.width / (float)Screen.height;	
  	}
 
     void Start()
@@ -335,9 +334,7 @@ public class Visor3DActivity : Activity {
                 Touch touch1 = Input.GetTouch(0);
                 Touch touch2 = Input.GetTouch(1);
 
-                float esp_factor = 0;
-
-                esp_factor = 0.0006f * p_screen / Screen.width;
+                float esp_factor = 0.0006f * p_screen / Screen.width;
 
                 // Spreading fingers gives a positive zoom_value, which narrows the field of view
                 // (zooms in).
