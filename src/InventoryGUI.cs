@@ -129,7 +129,7 @@ public class InventoryGUI : Gui {
 			{
 				// Items with a count of zero stay in inventory_items but get no slot.
 				if (ItemsActivity.getInstance().getInventoryNumObject(ItemsActivity.getInstance().inventory_items[i].key) > 0){
-					GameObject _slot_item = Instantiate(slot_item_ref) as GameObject;
+					GameObject _slot_item = Instantiate(slot_item_ref);
 					_slot_item.transform.SetParent(inventory_content);
 					_slot_item.transform.localScale = new Vector3(1,1,1);
 	                _slot_item.GetComponent<SlotItem>().item_name.text = Language.Get(ItemsActivity.getInstance().inventory_items[i].key.ToLower(), "Items");

@@ -27,7 +27,7 @@ public class ItemsActivity : Activity {
 	/// Created on first use. It is registered with the ActivityManager and put on its exception
 	/// list once, so later calls return the same instance without registering it again.
 	/// </summary>
-	public new static ItemsActivity getInstance() {
+	public static ItemsActivity getInstance() {
 		
 		if (_instance == null) {
 			_instance = new GameObject("ItemsActivity").AddComponent<ItemsActivity>();

@@ -59,7 +59,7 @@ public class MainActivity : Activity {
         // The instance is created lazily on its own GameObject and registered with ActivityManager
         // the first time it is requested.
         if(_instance == null) {
-            _instance = new GameObject ("MainActivity").gameObject.AddComponent<MainActivity> ();
+            _instance = new GameObject ("MainActivity").AddComponent<MainActivity> ();
             ActivityManager.getInstance ().register (_instance);
             Activity.moveToActivitiesGroup (_instance);
             ActivityManager.getInstance ().addActivityToExceptionList(_instance);
@@ -202,8 +202,7 @@ public class MainActivity : Activity {
              StartCoroutine(Tutorial1());
         }
 
-        // This must stay after the first-run status values and the staff swap, as the original
-        // note says.
+        // This must stay after the first-run status values and the staff swap.
         Params.updateExtra(false); //Must be called after full initialization of the values in ItemsActivity
         
         // The bag purchase is applied after updateExtra, and setBigBag overwrites
@@ -229,7 +228,7 @@ public class MainActivity : Activity {
     {
         b_big_bag=true;
         // This replaces the global inventory cap for the whole session.
-        Params.MAX_INVENTORY_ITEMS=500;
+        Params.MAX_INVENTORY_ITEMS=Params.BIG_BAG_ITEMS;
         Main_GUI.setBigBag();
     }
 
@@ -322,44 +321,44 @@ public class MainActivity : Activity {
         // current_cell is divided by WORLD_SIZE, so this is the row index of the cell. Rows 0 to
         // 11 each get a base temperature, and any other row keeps whatever temperature was left
         // from the previous call.
-        int cell=getInstance().scenario_manager.current_cell/Params.WORLD_SIZE;
-        if(cell==0)
+        int row=getInstance().scenario_manager.current_cell/Params.WORLD_SIZE;
+        if(row==0)
         {
             temperature=-10;
         }
-        else if(cell==1)
+        else if(row==1)
         {
             temperature=0;
         }
-        else if(cell==2)
+        else if(row==2)
         {
             temperature=5;
         }
-        else if(cell==3)
+        else if(row==3)
         {
             temperature=10;
         }
-        else if(cell==4)
+        else if(row==4)
         {
             temperature=12;
         }
-        else if((cell==5)||(cell==6))
+        else if((row==5)||(row==6))
         {
             temperature=15;
         }
-        else if((cell==7)||(cell==8))
+        else if((row==7)||(row==8))
         {
             temperature=20;
         }
-        else if((cell==9))
+        else if((row==9))
         {
             temperature=25;
         }
-        else if((cell==10))
+        else if((row==10))
         {
             temperature=35;
         }
-        else if((cell==11))
+        else if((row==11))
         {
             temperature=40;
         }
@@ -524,8 +523,8 @@ public class MainActivity : Activity {
 
     IEnumerator lanternCoroutine()
     {
-        // The battery level is read from prefs once at start, then re-read on every tick, so
-        // external writes to battery_level are picked up.
+        // The battery level is read from prefs once at start, then re-read on every tick while the
+        // lantern is on, so external writes to battery_level are picked up.
         bat_value=int.Parse(AppPlayerPrefs.getValue("battery_level",AppPlayerPrefs.PARAM_TYPE.INT));
         while(true)
         {

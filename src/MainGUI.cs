@@ -676,7 +676,7 @@ public class MainGUI : Gui {
 	public void ShowAlterateState(string key) {
 		// One slot per state key, so a repeated show does nothing.
 		if (getStateSlot (key) == null) {
-			GameObject new_slot = Instantiate (alterateState_slot_ref) as GameObject;
+			GameObject new_slot = Instantiate (alterateState_slot_ref);
 			new_slot.SetActive (true);
 			new_slot.transform.SetParent (alterate_states_parent);
 			new_slot.GetComponent<StateSlot> ().key = key;

@@ -179,7 +179,7 @@ public class MapGUI : Gui
 			Quest_position.SetActive (false);
 
 		//Put texts
-		percent = 100*percent/144;
+		percent = 100*percent/(Params.WORLD_SIZE*Params.WORLD_SIZE);
 		// Integer division truncates the share: 50 explored cells give 5000/144 = 34%.
 		exploration.text = Language.Get ("exploration","General").ToUpper() + " " + percent.ToString()+"%";
 		temperature.text = "T. "+MainActivity.getInstance().temperature.ToString()+"º";

@@ -30,12 +30,12 @@ public class MerchantGUI : Gui {
 		//comprobar si tiene coins para el descanso
 		if (ItemsActivity.getInstance().getInventoryNumObject("COIN") < 50)
 		{
-			sleep_coin_text.color = new Color32(154,21,21,255);
+			sleep_coin_text.color = Params.color_disable;
 			sleep_btn.interactable = false;
 		} 
 		else
 		{
-			sleep_coin_text.color = new Color32(0,0,0,255);
+			sleep_coin_text.color = Params.color_enable;
 			sleep_btn.interactable = true;
 		}
 	}

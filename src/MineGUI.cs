@@ -157,7 +157,7 @@ public class MineGUI : Gui {
 	void Start () {
 		for (int i = 0 ; i < 20 ; i++)
 		{
-			GameObject slot = GameObject.Instantiate(MineSlot_ref) as GameObject;
+			GameObject slot = GameObject.Instantiate(MineSlot_ref);
 			slot.transform.SetParent( mineSlot_parent );
 			slot.transform.localScale = new Vector3(1,1,1);
 			slot.GetComponent<MineSlot>().id = i;

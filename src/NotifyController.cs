@@ -31,10 +31,10 @@ public class NotifyController : MonoBehaviour {
 		while (b_notify) {
 			yield return new WaitForEndOfFrame();
 		}
-		StartCoroutine(hideNotify(key));
+		StartCoroutine(slideNotify(key));
 	}
 
-	IEnumerator hideNotify (string key) {
+	IEnumerator slideNotify (string key) {
 		b_notify = true;
 
 		SoundManagerActivity.getInstance().PlaySound(SoundManagerActivity.impact, 0f, false, 0.5f);

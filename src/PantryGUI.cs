@@ -71,7 +71,7 @@ public class PantryGUI : Gui {
 					// AddItemtoInventory if one comes back.
 					if (ItemsActivity.getInstance ().getInventoryNumObject (ItemsActivity.getInstance ().inventory_items [i].key) > 0) {
 						//SLOT:
-						GameObject slot_go = Instantiate (inventory_slot_ref) as GameObject;
+						GameObject slot_go = Instantiate (inventory_slot_ref);
 						slot_go.transform.SetParent (inventory_content);
 						slot_go.transform.localScale = new Vector3 (1, 1, 1);
 						slot_go.GetComponent<ShopSlotItem>().item_icon.sprite = MainActivity.getInstance().Main_GUI.getItemIcon (ItemsActivity.getInstance().inventory_items [i].key);
@@ -89,7 +89,7 @@ public class PantryGUI : Gui {
 		for (int i = 0; i < ItemsActivity.getInstance().pantry_items.Count; i++) {
 			if (ItemsActivity.getInstance ().getPantryNumObject (ItemsActivity.getInstance ().pantry_items [i].key) > 0) {
 				//SLOT:
-				GameObject slot_go = Instantiate (pantry_slot_ref) as GameObject;
+				GameObject slot_go = Instantiate (pantry_slot_ref);
 				slot_go.transform.SetParent (pantry_content);
 				slot_go.transform.localScale = new Vector3 (1, 1, 1);
 				slot_go.GetComponent<ShopSlotItem>().item_icon.sprite = MainActivity.getInstance().Main_GUI.getItemIcon (ItemsActivity.getInstance().pantry_items [i].key);
@@ -158,7 +158,7 @@ public class PantryGUI : Gui {
 
 		if (!b_exist) {
 			//SLOT:
-			GameObject slot_go = Instantiate (pantry_slot_ref) as GameObject;
+			GameObject slot_go = Instantiate (pantry_slot_ref);
 			slot_go.transform.SetParent (pantry_content);
 			slot_go.transform.localScale = new Vector3 (1, 1, 1);
 			slot_go.GetComponent<ShopSlotItem>().item_icon.sprite = MainActivity.getInstance().Main_GUI.getItemIcon (key);
@@ -208,7 +208,7 @@ public class PantryGUI : Gui {
 
 		if (!b_exist) {
 			//SLOT:
-			GameObject slot_go = Instantiate (inventory_slot_ref) as GameObject;
+			GameObject slot_go = Instantiate (inventory_slot_ref);
 			slot_go.transform.SetParent (inventory_content);
 			slot_go.transform.localScale = new Vector3 (1, 1, 1);
 			slot_go.GetComponent<ShopSlotItem>().item_icon.sprite = MainActivity.getInstance().Main_GUI.getItemIcon (key);

@@ -13,13 +13,13 @@ public static class Params
 	// Carried weight allowed before STRENGTH is added: the basic bag's, or the big bag's.
 	public static int MAX_INVENTORY_ITEMS = BAG_ITEMS;
 	const int BAG_ITEMS = 100;
-	const int BIG_BAG_ITEMS = 500;
+	public const int BIG_BAG_ITEMS = 500;
 
 	public const int MAX_NUMBER_UNIQUE_OBJECT = 999;
 	// Also the cap of EXP_POINTS, so it is above calculateExp(MAX_LEVEL).
 	public const int MAX_STATUS_PARAM_VALUE = 999999;
 	// StatusGUI shows level 50 as the last one.
-	const int MAX_LEVEL = 50;
+	public const int MAX_LEVEL = 50;
 
 	// Seconds.
 	public const float HARVEST_TIME = 60f;
@@ -34,7 +34,7 @@ public static class Params
 	// Monster speed (base + level * increment) at which the wait between attacks is the shortest.
 	public const int MAX_SPEED = 200;
 
-	// Material counts in the craft screen: enough, too few.
+	// Material counts in the craft screen and the coins for a rest: enough, too few.
 	public static readonly Color32 color_enable = new Color32(0, 0, 0, 255);
 	public static readonly Color32 color_disable = new Color32(154, 21, 21, 255);
 

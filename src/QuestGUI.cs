@@ -65,7 +65,7 @@ public class QuestGUI : Gui {
 
 		// Create slots for accepted quests
 		for (int i = 0; i < QuestActivity.getInstance ().accepted_quests.Count; i++) {
-			GameObject quest_go = Instantiate (slot_quest_ref) as GameObject;
+			GameObject quest_go = Instantiate (slot_quest_ref);
 			quest_go.transform.SetParent (quest_content);
 			quest_go.transform.localScale = new Vector3(1,1,1);
 			quest_go.SetActive(true);

@@ -60,8 +60,6 @@ public class SkillActivity:Activity
 	private void DefineSkills(){
 		// Skill(name, mana cost, duration, ally target, element)
 		skills.Add (new Skill("Confussion", 10, 10, false, Params.element.NONE));
-		// Argument order is name, mana cost, duration, ally target, element; for example Courage
-		// costs 10 mana, lasts 1 and targets an ally.
 		skills.Add (new Skill("Courage", 10, 1, true, Params.element.NONE));
 		skills.Add (new Skill("Cure", 10, 5, true, Params.element.NONE));
 		skills.Add (new Skill("Fire", 5, 5, false, Params.element.NONE));

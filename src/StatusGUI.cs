@@ -85,7 +85,7 @@ public class StatusGUI : Gui
 
 		// Level 50 is treated as the cap. From then on the next-level row and experience bar are
 		// hidden, and the max badge is shown.
-		if (ItemsActivity.getInstance ().getStatusParam ("LEVEL") < 50) {
+		if (ItemsActivity.getInstance ().getStatusParam ("LEVEL") < Params.MAX_LEVEL) {
 			next_level_count.text = (ItemsActivity.getInstance ().getStatusParam ("LEVEL") + 1).ToString ();
 			max.SetActive (false);
 		} else {
