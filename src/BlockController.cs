@@ -337,7 +337,7 @@ public class BlockController : MonoBehaviour
 		if (b_animation && new_structure != null && id_struct < 10000) {
 			Vector3 original_scale = new_structure.transform.localScale;
 			new_structure.transform.localScale = new Vector3 (0, 0, 0);
-			LeanTween.scale (new_structure, new Vector3 (original_scale.x, original_scale.y, original_scale.z), 0.6f).setEase (LeanTweenType.easeSpring);
+			LeanTween.scale (new_structure, original_scale, 0.6f).setEase (LeanTweenType.easeSpring);
 		}
 	}
 

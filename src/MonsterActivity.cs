@@ -14,35 +14,34 @@ public class MonsterActivity : Activity {
     /// </summary>
     public MonsterActivity () {
         monsters = new List<Monster>();
-        List<int> safe_cells = new List<int>();
-        safe_cells.Add(1);
-        safe_cells.Add(5);
-        safe_cells.Add(15);
-        safe_cells.Add(19);
-        safe_cells.Add(22);
-        safe_cells.Add(27);
-        safe_cells.Add(32);
-        safe_cells.Add(36);
-        safe_cells.Add(42);
-        safe_cells.Add(56);
-        safe_cells.Add(58);
-        safe_cells.Add(61);
-        safe_cells.Add(64);
-        safe_cells.Add(71);
-        safe_cells.Add(82);
-        safe_cells.Add(84);
-        safe_cells.Add(87);
-        safe_cells.Add(95);
-        safe_cells.Add(105);
-        safe_cells.Add(114);
-        safe_cells.Add(119);
-        safe_cells.Add(121);
-        safe_cells.Add(123);
-        safe_cells.Add(134);
-        safe_cells.Add(139);
+        save_cells = new List<int>();
+        save_cells.Add(1);
+        save_cells.Add(5);
+        save_cells.Add(15);
+        save_cells.Add(19);
+        save_cells.Add(22);
+        save_cells.Add(27);
+        save_cells.Add(32);
+        save_cells.Add(36);
+        save_cells.Add(42);
+        save_cells.Add(56);
+        save_cells.Add(58);
+        save_cells.Add(61);
+        save_cells.Add(64);
+        save_cells.Add(71);
+        save_cells.Add(82);
+        save_cells.Add(84);
+        save_cells.Add(87);
+        save_cells.Add(95);
+        save_cells.Add(105);
+        save_cells.Add(114);
+        save_cells.Add(119);
+        save_cells.Add(121);
+        save_cells.Add(123);
+        save_cells.Add(134);
+        save_cells.Add(139);
         // The ids are kept in ascending order with no duplicates. The lookup does not depend on
         // this order, but keeping it makes edits easy to check.
-        save_cells = safe_cells;
     }
     
     /// <summary>
